@@ -1,0 +1,50 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using System.Windows;
+using System.Windows.Media;
+
+namespace QuaveLin.UI.Converters
+{
+    public class PassToColorConverter : IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (values == null)
+                return DependencyProperty.UnsetValue;
+            if (values.Length != 2)
+                return DependencyProperty.UnsetValue;
+            bool passed, cancelled;
+            if (values[0] is bool p)
+                passed = p;
+            else
+                return DependencyProperty.UnsetValue;
+            if (values[1] is bool c)
+                cancelled = c;
+            else
+                return DependencyProperty.UnsetValue;
+            // Passed and not cancelled gives the pass color, and cancelled gives fail.
+            if (passed && !cancelled)
+                return Pass;
+            // Not passed and not cancelled maps to the Cancel brush.
+            if (!passed && !cancelled)
+                return Cancel;
+            return Fail; 
+        }
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Brushes are read from application resources when the converter is created, so those keys
+        /// must already be loaded.
+        /// </summary>
+        public SolidColorBrush Pass { get; set; } = (SolidColorBrush)Application.Current.Resources["Feature_Passed"];
+
+        public SolidColorBrush Cancel { get; set; } = (SolidColorBrush)Application.Current.Resources["Feature_Canceled"];
+
+        public SolidColorBrush Fail { get; set; } = (SolidColorBrush)Application.Current.Resources["Feature_Failed"];
+    }
+}

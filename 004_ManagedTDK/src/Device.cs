@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Interfaces;
+
+namespace ManagedTDK
+{
+    public partial class Device : IDevice, IDisposable
+    {
+        #region Destructor
+
+        /// <summary>
+        /// Set only by the explicit Dispose path; the finalizer path neither checks nor sets it.
+        /// </summary>
+        bool isDisposed;
+
+        /// <summary>
+        /// Runs only when Dispose was never called, since Dispose suppresses finalization.
+        /// </summary>
+        ~Device()
+        {
+            Dispose(false);
+        }
+        #endregion
+        
+
+        Semaphore block;
+
+        int subDeviceCount;
+        bool subDeviceSub;
+
+        bool isPartOfMultiPartition;
+        bool hasChildPartitions;
+
+        unsafe NativeStd.NativeBlockDevice* device;
+        unsafe Toolkit.core.Partition* partition;
+
+        List<IDevice> members;
+
+        bool forceRAIDMember;
+
+        /// <summary>
+        /// Releases the native reference at most once; later Dispose calls do nothing.
+        /// </summary>
+        void DeviceSanitizeInterface()
+        {
+            if (!isDisposed)
+            {
+                this.dispose_cxx_reference();
+                isDisposed = true;
+            }
+        }
+
+        /// <summary>
+        /// isDisposing is true from Dispose() and false from the finalizer, where other managed
+        /// objects may already have been finalized.
+        /// </summary>
+        [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool isDisposing)
+        {
+            if (isDisposing)
+            {
+                this.DeviceSanitizeInterface();
+            }
+            else
+            {
+                this.dispose_cxx_reference();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            // Suppressed after the release so the finalizer does not release the native reference
+            // a second time.
+            GC.SuppressFinalize(this);
+        }
+
+        public virtual bool CanID
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return true;
+            }
+        }
+
+        public virtual double PartitionSizeGB
+        {
+            get
+            {
+                // Divides by 1024 cubed: a PartitionSize of 1,073,741,824 gives 1.0, and
+                // 500,107,862,016 gives about 465.76.
+                var tib = this.PartitionSize / Math.Pow(1024, 3);
+                return tib;
+            }
+        }
+
+        public virtual int SubDeviceCount
+        {
+            get
+            {
+                return subDeviceCount;
+            }
+
+            set
+            {
+                subDeviceCount = value;
+            }
+        }
+
+        public virtual bool SubDeviceSub
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return subDeviceSub;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            set
+            {
+                subDeviceSub = value;
+            }
+        }
+
+        public virtual bool IsPartOfMultiPartition
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return isPartOfMultiPartition;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            set
+            {
+                isPartOfMultiPartition = value;
+            }
+        }
+
+        public virtual bool HasChildPartitions
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return hasChildPartitions;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            set
+            {
+                hasChildPartitions = value;
+            }
+        }
+
+        public unsafe NativeStd.NativeBlockDevice* getDevice()
+        {
+            return device;
+        }
+
+        public Semaphore getSemaphore()
+        {
+            return block;
+        }
+
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        public virtual unsafe bool isConnected()
+        {
+            bool _ = false;
+
+            // With no native device this returns false without calling the toolkit.
+            NativeStd.NativeBlockDevice* refhold_ = device;
+            if (refhold_ != null)
+            {
+                _ = Toolkit.core.Device.connected(*(long*)refhold_);
+            }
+            // Keeps this object, and so its finalizer, from running before the native call
+            // returns.
+            GC.KeepAlive(this);
+            return _;
+        }
+
+        public virtual List<IDevice> Members
+        {
+            get
+            {
+                return members;
+            }
+
+            set
+            {
+                members = value;
+            }
+        }
+
+        /// <summary>
+        /// Requires Members to be non-null; the same device can be added more than once.
+        /// </summary>
+        public void addMember(IDevice memDevices)
+        {
+            members.Add(memDevices);
+        }
+
+        public virtual void setForceRAIDMember([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool force)
+        {
+            forceRAIDMember = force;
+        }
+    }
+}

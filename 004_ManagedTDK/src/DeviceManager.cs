@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using Interfaces;
+
+namespace ManagedTDK
+{
+    public partial class DeviceManager : IDeviceManager, IDisposable
+    {
+        #region Dispose
+
+        bool isDisposed;
+
+        ~DeviceManager()
+        {
+            Dispose(false);
+        }
+
+        void DeviceManagerSanitizeInterface()
+        {
+            if (!isDisposed)
+            {
+                this.dispose_cxx_reference();
+                isDisposed = true;
+            }
+        }
+
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        {
+            if (A_0)
+            {
+                this.DeviceManagerSanitizeInterface();
+            }
+            else
+            {
+                this.dispose_cxx_reference();
+            }
+        }
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        #endregion
+
+        unsafe Toolkit.core.DeviceManager* deviceManager;
+
+        List<IDevice> devices;
+
+        /// <summary>
+        /// Returns the stored list itself, so changes made by callers are seen by this manager.
+        /// </summary>
+        public virtual List<IDevice> GetDevices()
+        {
+            return devices;
+        }
+
+        /// <summary>
+        /// Writes a separator line before each device; an empty list gives just a newline, and a
+        /// null list throws.
+        /// </summary>
+        public string toString()
+        {
+            var _str = "\n";
+            IDevice device;
+            var _e = devices.GetEnumerator();
+            if (_e.MoveNext())
+            {
+                do
+                {
+                    device = _e.Current;
+                    _str = _str + "---------------------------------------------\n\n";
+
+                    _str = _str + device.ToString();
+                }
+                while (_e.MoveNext());
+            }
+            // Keeps this object alive until the loop over its devices has finished.
+            GC.KeepAlive(this);
+            return _str;
+        }
+    }
+}

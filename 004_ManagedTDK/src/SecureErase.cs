@@ -1,0 +1,95 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+
+namespace ManagedTDK
+{
+    public partial class SecureErase : Interfaces.ISecureErase, IDisposable
+    {
+        #region Dispose
+
+        bool isDisposed;
+
+        ~SecureErase()
+        {
+            Dispose(false);
+        }
+
+        void SecureEraseSanitizeInterface()
+        {
+            if (!isDisposed)
+            {
+                // The worker is disposed only on the explicit path, before the native reference is
+                // released.
+                if (worker != null)
+                    worker.Dispose();
+
+                this.dispose_cxx_reference();
+                isDisposed = true;
+            }
+        }
+
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        {
+            if (A_0)
+            {
+                this.SecureEraseSanitizeInterface();
+            }
+            else
+            {
+                this.dispose_cxx_reference();
+            }
+        }
+
+        public sealed override void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+        #endregion
+
+        BackgroundWorker worker;
+
+        /// <summary>
+        /// Held as fields so the callback delegates stay reachable while native code may still call
+        /// them.
+        /// </summary>
+        ProgressDelegate progressDelegate;
+        IsCanceledDelegate canceledDelegate;
+
+        /// <summary>
+        /// Returns the private field unchanged, so it is null until a device has been assigned.
+        /// </summary>
+        public override Interfaces.IDevice Device
+        {
+            get
+            {
+                return device;
+            }
+        }
+
+        Device device;
+
+        unsafe Toolkit.features.format.Delete* deleteFeature;
+
+        /// <summary>
+        /// Called by the native erase with the context pointer it was given; that pointer must
+        /// resolve to a live target whenever a callback arrives.
+        /// </summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+        static unsafe bool isCanceled(void* callingClass)
+        {
+            return TDKInterop.resolve_secure_erase_target((SecureEraseCallbackTarget*)callingClass).IsCanceled;
+        }
+        /// <summary>
+        /// Progress arrives as a byte, so stored values range from 0 to 255.
+        /// </summary>
+        static unsafe void progressCallback(void* callingClass, byte progress)
+        {
+            TDKInterop.resolve_secure_erase_target((SecureEraseCallbackTarget*)callingClass).Progress = progress;
+        }
+    }
+}
