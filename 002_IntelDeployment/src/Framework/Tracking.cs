@@ -285,7 +285,7 @@ namespace Intel.Deployment.Framework
 										// "\Software\X\Drivers". This leading separator differs
 										// from the product keys, which are stored without a hive
 										// or separator.
-										driversSubKeyPath = driversSubKeyPath.Substring(driversSubKeyPath.IndexOfAny(new[] { Path.DirectorySeparatorChar, Path.DirectorySeparatorChar }));
+										driversSubKeyPath = driversSubKeyPath.Substring(driversSubKeyPath.IndexOfAny(new[] { Path.DirectorySeparatorChar, '\\' }));
 
 										foreach (var valueName in valueNames)
 										{
