@@ -1,0 +1,26 @@
+// Stands in for Prism's Prism.Commands.DelegateCommand (Prism is not served by the registry).
+using System;
+using System.Windows.Input;
+
+namespace Prism.Commands
+{
+    /// <summary>
+    /// A command that runs an action; it can always execute.
+    /// </summary>
+    public class DelegateCommand : ICommand
+    {
+        private readonly Action executeMethod;
+
+        public DelegateCommand(Action executeMethod)
+        {
+            this.executeMethod = executeMethod ?? throw new ArgumentNullException(nameof(executeMethod));
+        }
+
+        // Never raised: whether the command can execute does not change.
+        public event EventHandler CanExecuteChanged { add { } remove { } }
+
+        public bool CanExecute(object parameter) => true;
+
+        public void Execute(object parameter) => executeMethod();
+    }
+}
