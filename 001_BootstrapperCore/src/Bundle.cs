@@ -19,7 +19,6 @@ namespace Bootstrapper.Core
     using Intel.Deployment.Framework;
     using Intel.Deployment.Package;
 	using Intel.Deployment.WindowsInstaller;
-    using Intel.Tools.DeviceManager;
 
     using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 	using Microsoft.Win32;

@@ -1,0 +1,11 @@
+namespace Bootstrapper.Core
+{
+    using System.Collections.ObjectModel;
+
+    public class BundlePackages : ObservableCollection<IBundlePackage>, IBundlePackages
+    {
+        public BundlePackages()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bootstrapper.Core
+{
+    public interface IFactory<out T>
+    {
+        T Create();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Bootstrapper.Core
+{
+    public interface IPackageFeatureFactory
+    {
+        IPackageFeatures Create(string packageId);
+    }
+}

@@ -1,0 +1,11 @@
+namespace Bootstrapper.Core
+{
+    using System.Collections.Generic;
+
+    public class PackageFeatures : List<string>, IPackageFeatures
+    {
+        public PackageFeatures()
+        {
+        }
+    }
+}
