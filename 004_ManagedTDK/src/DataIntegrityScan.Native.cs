@@ -1,0 +1,111 @@
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+
+namespace ManagedTDK
+{
+    public partial class DataIntegrityScan
+    {
+        /// <summary>
+        /// Kept for the scan interface; the toolkit always checks all of a partition.
+        /// </summary>
+        bool fastScan = true;
+        Status result;
+
+        /// <summary>
+        /// On a partition device the scan checks that partition, on a whole drive every partition.
+        /// </summary>
+        public unsafe DataIntegrityScan(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        {
+            this.device = device;
+            dataIntegrity = (Toolkit.features.health_scan.DataIntegrityScan*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.health_scan.DataIntegrityScan));
+            Toolkit.features.health_scan.DataIntegrityScan.init(dataIntegrity, device.getDevice(), device.getPartition());
+            progressDelegate = progressCallback;
+            canceledDelegate = isCanceled;
+            if (createBackgroundWorker)
+            {
+                worker = new BackgroundWorker();
+                worker.DoWork += doWork;
+                worker.RunWorkerCompleted += runWorkerCompleted;
+            }
+        }
+
+        public override unsafe bool CanEnable => dataIntegrity != null && Toolkit.features.health_scan.DataIntegrityScan.supported(dataIntegrity);
+
+        public override bool FastScan
+        {
+            get => fastScan;
+            set
+            {
+                if (fastScan != value)
+                {
+                    fastScan = value;
+                    OnPropertyChanged();
+                }
+            }
+        }
+
+        public override void execute()
+        {
+            Fail = false;
+            Pass = false;
+            if (worker != null && worker.IsBusy)
+                return;
+            IsCanceled = false;
+            IsComplete = false;
+            Progress = 0;
+            IsRunning = true;
+            OnStarted();
+            if (worker != null)
+            {
+                worker.RunWorkerAsync();
+            }
+            else
+            {
+                doWork(null, null);
+                runWorkerCompleted(null, null);
+            }
+        }
+
+        /// <summary>
+        /// The scan sees the request at its next block and ends with Canceled.
+        /// </summary>
+        public override void cancel()
+        {
+            IsCanceled = true;
+        }
+
+        unsafe void doWork(object sender, DoWorkEventArgs e)
+        {
+            ProgressCallbackTarget* target = TDKInterop.new_target<ProgressCallbackTarget>(this);
+            try
+            {
+                result = TDKInterop.run(device, status => Toolkit.features.health_scan.DataIntegrityScan.run(dataIntegrity,
+                    Marshal.GetFunctionPointerForDelegate(progressDelegate), Marshal.GetFunctionPointerForDelegate(canceledDelegate), target, status));
+            }
+            finally
+            {
+                TDKInterop.free_target(target);
+            }
+        }
+
+        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            Status = result;
+            IsCanceled = TDKInterop.same(result, FeatureStatusCodes.Canceled);
+            Pass = TDKInterop.same(result, TDKStatusCodes.NoErrors);
+            Fail = !Pass && !IsCanceled;
+            IsComplete = true;
+            IsRunning = false;
+        }
+
+        unsafe void dispose_cxx_reference()
+        {
+            if (dataIntegrity != null)
+            {
+                Toolkit.features.health_scan.DataIntegrityScan.destroy(dataIntegrity);
+                TDKInterop.operator_delete(dataIntegrity, (ulong)sizeof(Toolkit.features.health_scan.DataIntegrityScan));
+                dataIntegrity = null;
+            }
+        }
+    }
+}

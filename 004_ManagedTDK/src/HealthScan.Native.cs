@@ -1,0 +1,97 @@
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+
+namespace ManagedTDK
+{
+    public partial class HealthScan
+    {
+        int health;
+        int life;
+        int readHealth;
+        int readLife;
+        Status result;
+
+        /// <summary>
+        /// Takes the interface, as the UI holds it; the device must be a ManagedTDK.Device.
+        /// </summary>
+        public unsafe HealthScan(Interfaces.IDevice device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        {
+            this.device = (Device)device;
+            healthMetrics = (Toolkit.features.health_metrics.HealthMetrics*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.health_metrics.HealthMetrics));
+            Toolkit.features.health_metrics.HealthMetrics.init(healthMetrics, this.device.getDevice());
+            if (createBackgroundWorker)
+            {
+                worker = new BackgroundWorker();
+                worker.DoWork += doWork;
+                worker.RunWorkerCompleted += runWorkerCompleted;
+            }
+        }
+
+        public override unsafe bool CanEnable => healthMetrics != null && Toolkit.features.health_metrics.HealthMetrics.supported(healthMetrics);
+
+        public override int Health => health;
+
+        public override int Life => life;
+
+        public override void execute()
+        {
+            Fail = false;
+            Pass = false;
+            if (worker != null && worker.IsBusy)
+                return;
+            IsCanceled = false;
+            IsComplete = false;
+            IsRunning = true;
+            OnStarted();
+            if (worker != null)
+            {
+                worker.RunWorkerAsync();
+            }
+            else
+            {
+                doWork(null, null);
+                runWorkerCompleted(null, null);
+            }
+        }
+
+        unsafe void doWork(object sender, DoWorkEventArgs e)
+        {
+            int* values = stackalloc int[2];
+            result = TDKInterop.run(device, status => Toolkit.features.health_metrics.HealthMetrics.run(healthMetrics, values, values + 1, status));
+            readHealth = values[0];
+            readLife = values[1];
+        }
+
+        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            Status = result;
+            Pass = TDKInterop.same(result, TDKStatusCodes.NoErrors);
+            Fail = !Pass;
+            if (Pass)
+            {
+                if (health != readHealth)
+                {
+                    health = readHealth;
+                    OnPropertyChanged(nameof(Health));
+                }
+                if (life != readLife)
+                {
+                    life = readLife;
+                    OnPropertyChanged(nameof(Life));
+                }
+            }
+            IsComplete = true;
+            IsRunning = false;
+        }
+
+        unsafe void dispose_cxx_reference()
+        {
+            if (healthMetrics != null)
+            {
+                Toolkit.features.health_metrics.HealthMetrics.destroy(healthMetrics);
+                TDKInterop.operator_delete(healthMetrics, (ulong)sizeof(Toolkit.features.health_metrics.HealthMetrics));
+                healthMetrics = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Interfaces
+{
+    public interface IDeviceManager
+    {
+        void Scan();
+
+        List<IDevice> GetDevices();
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace Interfaces
+{
+    /// <summary>
+    /// State shared by every toolkit feature. Each property raises PropertyChanged with its own
+    /// name when its value changes.
+    /// </summary>
+    public abstract class IFeature : IDisposable, INotifyPropertyChanged
+    {
+        bool pass;
+        bool fail;
+        bool isRunning;
+        bool isComplete;
+        bool isCanceled;
+        int progress;
+        IStatus status = ManagedTDK.TDKStatusCodes.NotRun;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Raised when a run starts; nothing needs to subscribe.
+        /// </summary>
+        public event EventHandler Started;
+
+        public abstract bool CanEnable { get; }
+
+        public bool Pass { get => pass; protected set => set(ref pass, value); }
+
+        public bool Fail { get => fail; protected set => set(ref fail, value); }
+
+        public bool IsRunning { get => isRunning; protected set => set(ref isRunning, value); }
+
+        public bool IsComplete { get => isComplete; protected set => set(ref isComplete, value); }
+
+        public bool IsCanceled { get => isCanceled; protected set => set(ref isCanceled, value); }
+
+        public int Progress { get => progress; set => set(ref progress, value); }
+
+        /// <summary>
+        /// Never null: NotRun until the first run ends.
+        /// </summary>
+        public IStatus Status { get => status; protected set => set(ref status, value); }
+
+        public abstract void execute();
+
+        public abstract void cancel();
+
+        public abstract void Dispose();
+
+        protected void OnStarted()
+        {
+            Started?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        void set<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (!Equals(field, value))
+            {
+                field = value;
+                OnPropertyChanged(propertyName);
+            }
+        }
+    }
+}

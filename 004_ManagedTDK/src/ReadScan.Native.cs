@@ -1,0 +1,108 @@
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+
+namespace ManagedTDK
+{
+    public partial class ReadScan
+    {
+        /// <summary>
+        /// A new scan reads a sample of the drive until this is set false.
+        /// </summary>
+        bool fastScan = true;
+        Status result;
+
+        public unsafe ReadScan(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        {
+            this.device = device;
+            readScan = (Toolkit.features.health_scan.ReadScan*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.health_scan.ReadScan));
+            Toolkit.features.health_scan.ReadScan.init(readScan, device.getDevice());
+            progressDelegate = progressCallback;
+            canceledDelegate = isCanceled;
+            if (createBackgroundWorker)
+            {
+                worker = new BackgroundWorker();
+                worker.DoWork += doWork;
+                worker.RunWorkerCompleted += runWorkerCompleted;
+            }
+        }
+
+        public override unsafe bool CanEnable => readScan != null && Toolkit.features.health_scan.ReadScan.supported(readScan);
+
+        public override bool FastScan
+        {
+            get => fastScan;
+            set
+            {
+                if (fastScan != value)
+                {
+                    fastScan = value;
+                    OnPropertyChanged();
+                }
+            }
+        }
+
+        public override void execute()
+        {
+            Fail = false;
+            Pass = false;
+            if (worker != null && worker.IsBusy)
+                return;
+            IsCanceled = false;
+            IsComplete = false;
+            Progress = 0;
+            IsRunning = true;
+            OnStarted();
+            if (worker != null)
+            {
+                worker.RunWorkerAsync();
+            }
+            else
+            {
+                doWork(null, null);
+                runWorkerCompleted(null, null);
+            }
+        }
+
+        /// <summary>
+        /// The scan sees the request at its next block and ends with Canceled.
+        /// </summary>
+        public override void cancel()
+        {
+            IsCanceled = true;
+        }
+
+        unsafe void doWork(object sender, DoWorkEventArgs e)
+        {
+            ReadScanCallbackTarget* target = TDKInterop.new_target<ReadScanCallbackTarget>(this);
+            try
+            {
+                result = TDKInterop.run(device, status => Toolkit.features.health_scan.ReadScan.run(readScan, fastScan,
+                    Marshal.GetFunctionPointerForDelegate(progressDelegate), Marshal.GetFunctionPointerForDelegate(canceledDelegate), target, status));
+            }
+            finally
+            {
+                TDKInterop.free_target(target);
+            }
+        }
+
+        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            Status = result;
+            IsCanceled = TDKInterop.same(result, FeatureStatusCodes.Canceled);
+            Pass = TDKInterop.same(result, TDKStatusCodes.NoErrors);
+            Fail = !Pass && !IsCanceled;
+            IsComplete = true;
+            IsRunning = false;
+        }
+
+        unsafe void dispose_cxx_reference()
+        {
+            if (readScan != null)
+            {
+                Toolkit.features.health_scan.ReadScan.destroy(readScan);
+                TDKInterop.operator_delete(readScan, (ulong)sizeof(Toolkit.features.health_scan.ReadScan));
+                readScan = null;
+            }
+        }
+    }
+}

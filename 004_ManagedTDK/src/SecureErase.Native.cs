@@ -1,0 +1,92 @@
+using System.ComponentModel;
+using System.Runtime.InteropServices;
+
+namespace ManagedTDK
+{
+    public partial class SecureErase
+    {
+        Status result;
+
+        public unsafe SecureErase(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        {
+            this.device = device;
+            deleteFeature = (Toolkit.features.format.Delete*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.format.Delete));
+            Toolkit.features.format.Delete.init(deleteFeature, device.getDevice());
+            progressDelegate = progressCallback;
+            canceledDelegate = isCanceled;
+            if (createBackgroundWorker)
+            {
+                worker = new BackgroundWorker();
+                worker.DoWork += doWork;
+                worker.RunWorkerCompleted += runWorkerCompleted;
+            }
+        }
+
+        public override unsafe bool CanEnable => deleteFeature != null && Toolkit.features.format.Delete.supported(deleteFeature);
+
+        /// <summary>
+        /// The toolkit refuses a drive whose security is frozen (SecurityFrozen) or that holds
+        /// partitions (HasPartition).
+        /// </summary>
+        public override void execute()
+        {
+            Fail = false;
+            Pass = false;
+            if (worker != null && worker.IsBusy)
+                return;
+            IsCanceled = false;
+            IsComplete = false;
+            Progress = 0;
+            IsRunning = true;
+            OnStarted();
+            if (worker != null)
+            {
+                worker.RunWorkerAsync();
+            }
+            else
+            {
+                doWork(null, null);
+                runWorkerCompleted(null, null);
+            }
+        }
+
+        public override void cancel()
+        {
+            IsCanceled = true;
+        }
+
+        unsafe void doWork(object sender, DoWorkEventArgs e)
+        {
+            SecureEraseCallbackTarget* target = TDKInterop.new_target<SecureEraseCallbackTarget>(this);
+            try
+            {
+                result = TDKInterop.run(device, status => Toolkit.features.format.Delete.run(deleteFeature,
+                    Marshal.GetFunctionPointerForDelegate(progressDelegate), Marshal.GetFunctionPointerForDelegate(canceledDelegate), target, status));
+            }
+            finally
+            {
+                TDKInterop.free_target(target);
+            }
+        }
+
+        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            Status = result;
+            IsCanceled = TDKInterop.same(result, FeatureStatusCodes.Canceled);
+            Pass = TDKInterop.same(result, TDKStatusCodes.NoErrors);
+            Fail = !Pass && !IsCanceled;
+            IsComplete = true;
+            IsRunning = false;
+        }
+
+        unsafe void dispose_cxx_reference()
+        {
+            if (deleteFeature != null)
+            {
+                Toolkit.features.format.Delete.destroy(deleteFeature);
+                TDKInterop.operator_delete(deleteFeature, (ulong)sizeof(Toolkit.features.format.Delete));
+                deleteFeature = null;
+            }
+        }
+    }
+}
