@@ -6,7 +6,6 @@ using System.Windows;
 using Prism.Events;
 using Prism.Commands;
 using MaterialDesignThemes.Wpf;
-using Prism.Services;
 using Microsoft.Extensions.Logging;
 
 namespace QuaveLin.UI

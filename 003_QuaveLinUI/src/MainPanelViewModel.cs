@@ -1,7 +1,6 @@
 using QuaveLin.UI.Devices;
 using QuaveLin.UI.Features;
 using QuaveLin.UI.Helpers;
-using QuaveLin.UI.Resources.Strings;
 using MvvmHelpers.Commands;
 using Microsoft.Extensions.Logging;
 using Prism.Commands;

@@ -1,4 +1,3 @@
-using QuaveLin.UI.Resources.Strings;
 using Microsoft.Extensions.Logging;
 using QuaveLin.UI.Settings;
 using Prism.Ioc;

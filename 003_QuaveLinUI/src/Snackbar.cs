@@ -1,6 +1,5 @@
 using QuaveLin.UI.Features;
 using QuaveLin.UI.Helpers;
-using QuaveLin.UI.Resources.Strings;
 using Prism.Commands;
 using System;
 using System.Collections.Generic;

@@ -70,8 +70,7 @@ public class DeviceList : NotifyBaseCollection<IDevice>, IDeviceList
         {
             Add(device);
         });
-        // First throws when no devices were found, so IsScanning would then stay true.
-        Selected = this.First();
+        Selected = this.FirstOrDefault();
         IsScanning = false;
     }
 }

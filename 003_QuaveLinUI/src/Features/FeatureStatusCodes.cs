@@ -1,4 +1,3 @@
-using QuaveLin.Entities;
 using Command = System.Windows.Input.ICommand;
 
 namespace QuaveLin.UI.Features

@@ -67,12 +67,12 @@ namespace QuaveLin.UI.Settings
         public bool Celsius
         {
             // Unboxing cast, so the stored value must be a bool.
-            get => (bool)Settings.Default[CELSIUS_SETTING];
+            get => (bool)Properties.Settings.Default[CELSIUS_SETTING];
             set
             {
-                Settings.Default[CELSIUS_SETTING] = value;
+                Properties.Settings.Default[CELSIUS_SETTING] = value;
                 // Saved on every set so the unit choice survives a restart.
-                Settings.Default.Save();
+                Properties.Settings.Default.Save();
                 RaisePropertyChanged(nameof(Celsius));
                 logger.LogProperty(this);
             }

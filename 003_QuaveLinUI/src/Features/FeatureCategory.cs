@@ -1,0 +1,11 @@
+namespace QuaveLin.UI.Features
+{
+  /// <summary>
+  /// The menu groups, in menu order.
+  /// </summary>
+  public enum FeatureCategory
+  {
+    Management,
+    Details
+  }
+}

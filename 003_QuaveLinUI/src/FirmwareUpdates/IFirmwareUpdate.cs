@@ -1,0 +1,8 @@
+using QuaveLin.UI.Features;
+
+namespace QuaveLin.UI.FirmwareUpdates
+{
+    public interface IFirmwareUpdate : IRunnableFeature
+    {
+    }
+}

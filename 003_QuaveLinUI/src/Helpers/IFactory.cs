@@ -1,0 +1,7 @@
+namespace QuaveLin.UI.Helpers
+{
+    public interface IFactory<T>
+    {
+        T Create();
+    }
+}

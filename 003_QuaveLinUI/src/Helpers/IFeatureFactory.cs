@@ -1,0 +1,11 @@
+using System;
+using QuaveLin.UI.Devices;
+using QuaveLin.UI.Features;
+
+namespace QuaveLin.UI.Helpers
+{
+    public interface IFeatureFactory
+    {
+        IFeature Create(Type featureType, IDevice device);
+    }
+}

@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace QuaveLin.UI.Identifies
+{
+    public partial class WarningPrompt : UserControl
+    {
+        /// <summary>
+        /// Only initialises the prompt content defined in XAML.
+        /// </summary>
+        public WarningPrompt()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using QuaveLin.UI.Features;
+
+namespace QuaveLin.UI.PerformanceBoosters
+{
+    public interface IPerformanceBooster : IRunnableFeature
+    {
+    }
+}
