@@ -4,8 +4,5 @@ namespace Bootstrapper.Core
 
     public class BundlePackages : ObservableCollection<IBundlePackage>, IBundlePackages
     {
-        public BundlePackages()
-        {
-        }
     }
 }

@@ -4,8 +4,5 @@ namespace Bootstrapper.Core
 
     public class PackageFeatures : List<string>, IPackageFeatures
     {
-        public PackageFeatures()
-        {
-        }
     }
 }

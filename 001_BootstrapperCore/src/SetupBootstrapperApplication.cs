@@ -73,20 +73,6 @@ namespace Bootstrapper.Core
 
                 eventAggregator.GetEvent<ExitEvent>().Subscribe(this.End, true);
 
-                if (setupApplicationType == null)
-                {
-                    eventAggregator.GetEvent<ErrorEvent>().Subscribe(code =>
-                    {
-                        if (!this.applying)
-                        {
-                            this.End(code);
-                        }
-                    }, true);
-                    eventAggregator.GetEvent<DisplayRestartEvent>().Subscribe(() => this.End(this.bundle.Status ?? 0), true);
-                    eventAggregator.GetEvent<NextPageEvent>().Subscribe(() => this.EndWithoutUI(), true);
-                    eventAggregator.GetEvent<DetectionCompleteEvent>().Subscribe(args => this.EndWithoutUI(), true);
-                }
-
                 try
                 {
                     this.bundle.Initialize();
@@ -114,6 +100,19 @@ namespace Bootstrapper.Core
                     {
                         // The setup UI takes its bundle and events from the container.
                         unityContainer.Resolve(setupApplicationType);
+                    }
+                    else
+                    {
+                        eventAggregator.GetEvent<ErrorEvent>().Subscribe(code =>
+                        {
+                            if (!this.applying)
+                            {
+                                this.End(code);
+                            }
+                        }, true);
+                        eventAggregator.GetEvent<DisplayRestartEvent>().Subscribe(() => this.End(this.bundle.Status ?? 0), true);
+                        eventAggregator.GetEvent<NextPageEvent>().Subscribe(() => this.EndWithoutUI(), true);
+                        eventAggregator.GetEvent<DetectionCompleteEvent>().Subscribe(args => this.EndWithoutUI(), true);
                     }
 
                     eventAggregator.GetEvent<StartEngineEvent>().Publish();

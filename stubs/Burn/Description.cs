@@ -2,12 +2,12 @@
 // the engine would find in its own manifest and on the machine: variables, the package chain with
 // the detected states and what executing each package reports, related bundles and related MSI
 // packages, approved executables, registry values seen by the setup application, and injected failures.
-//   <Bundle Name Version Id Installed="yes|no" OriginalSource="setup file beside this one">
+//   <Bundle Name Version Installed="yes|no" OriginalSource="setup file beside this one">
 //     <Variable Name Value [Type="numeric|string|version"] />
-//     <Package Id [Type] State="Absent|Present|..." [ProductCode UpgradeCode Version DisplayName]
+//     <Package Id State="Absent|Present|..." [ProductCode UpgradeCode Version DisplayName]
 //              [Hr="0x80070643"] [Restart="RestartRequired|RestartInitiated"]>
 //       <Payload Id Name="relative\path" [Cached="yes"] [DownloadUrl] [DownloadHr="0x80072EE7"] />
-//       <RelatedMsi ProductCode Version Operation /> <Feature Id [Title] State />
+//       <RelatedMsi ProductCode Version Operation /> <Feature Id State />
 //       <Message Type="ActionStart|Info|..." [Text] [Hint]><Data>...</Data></Message>
 //     </Package>
 //     <RelatedBundle Id [Relation="Upgrade"] [Tag] Version [Operation] [PerMachine] />
@@ -29,7 +29,6 @@ namespace Burn
 	internal sealed class Description
 	{
 		public string Path;
-		public string Id;
 		public string Name;
 		public Version Version;
 		public bool Installed;
@@ -47,7 +46,6 @@ namespace Burn
 			var description = new Description
 			{
 				Path = System.IO.Path.GetFullPath(path),
-				Id = (string)root.Attribute("Id") ?? "{" + Guid.NewGuid().ToString().ToUpperInvariant() + "}",
 				Name = (string)root.Attribute("Name") ?? "Setup",
 				Version = ParseVersion((string)root.Attribute("Version") ?? "1.0.0.0"),
 				Installed = IsYes(root.Attribute("Installed")),

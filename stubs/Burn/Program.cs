@@ -113,10 +113,10 @@ namespace Burn
 				}
 			}
 
-			// Without a display nobody can be asked about a restart.
-			if (restart == Restart.Unknown && display < Display.Full)
+			// The engine's default is to prompt; without a display nobody can be asked about a restart.
+			if (restart == Restart.Unknown)
 			{
-				restart = Restart.Automatic;
+				restart = display < Display.Full ? Restart.Automatic : Restart.Prompt;
 			}
 
 			log = log ?? Path.Combine(Path.GetTempPath(), $"{description.Name.Replace(" ", "_")}_{DateTime.Now:yyyyMMddHHmmss}.log");
@@ -130,7 +130,6 @@ namespace Burn
 			SetField(command, "display", display);
 			SetField(command, "restart", restart);
 			SetField(command, "wzCommandLine", string.Join(" ", rest));
-			SetField(command, "nCmdShow", 1);
 			SetField(command, "relation", relation);
 			SetField(command, "wzLayoutDirectory", layoutDirectory);
 			var unboxed = (Command)command;
@@ -231,54 +230,31 @@ namespace Burn
 
 		private static void WriteApplicationData(Description description, string path)
 		{
-			var data = new XElement(DataNamespace + "BootstrapperApplicationData",
-				new XElement(DataNamespace + "WixBundleProperties",
-					new XAttribute("DisplayName", description.Name),
-					new XAttribute("LogPathVariable", "WixBundleLog"),
-					new XAttribute("Compressed", "yes"),
-					new XAttribute("Id", description.Id),
-					new XAttribute("PerMachine", "yes")));
+			var data = new XElement(DataNamespace + "BootstrapperApplicationData");
 
 			foreach (var package in description.Packages)
 			{
 				data.Add(new XElement(DataNamespace + "WixPackageProperties",
 					new XAttribute("Package", package.Id),
-					new XAttribute("Vital", package.Attribute("Vital") ?? "yes"),
 					Optional("DisplayName", package.Attribute("DisplayName")),
-					Optional("Description", package.Attribute("Description")),
-					new XAttribute("PackageType", package.Attribute("Type") ?? "Msi"),
-					new XAttribute("Permanent", package.Attribute("Permanent") ?? "no"),
-					new XAttribute("Compressed", "yes"),
 					Optional("ProductCode", package.Attribute("ProductCode")),
 					Optional("UpgradeCode", package.Attribute("UpgradeCode")),
-					Optional("Version", package.Attribute("Version")),
-					new XAttribute("Cache", "yes")));
+					Optional("Version", package.Attribute("Version"))));
 
 				foreach (var feature in package.Element.Elements("Feature"))
 				{
 					data.Add(new XElement(DataNamespace + "WixPackageFeatureInfo",
 						new XAttribute("Package", package.Id),
-						new XAttribute("Feature", (string)feature.Attribute("Id")),
-						new XAttribute("Size", "0"),
-						Optional("Parent", (string)feature.Attribute("Parent")),
-						new XAttribute("Title", (string)feature.Attribute("Title") ?? (string)feature.Attribute("Id")),
-						Optional("Description", (string)feature.Attribute("Description")),
-						new XAttribute("Display", "1"),
-						new XAttribute("Level", "1"),
-						new XAttribute("Attributes", "0")));
+						new XAttribute("Feature", (string)feature.Attribute("Id"))));
 				}
 
 				foreach (var payload in package.Payloads)
 				{
-					var file = new FileInfo(description.PayloadPath(payload));
-
 					data.Add(new XElement(DataNamespace + "WixPayloadProperties",
 						new XAttribute("Payload", payload.Id),
 						new XAttribute("Package", package.Id),
 						new XAttribute("Name", payload.Name),
-						new XAttribute("Size", file.Exists ? file.Length : 0),
-						Optional("DownloadUrl", payload.DownloadUrl),
-						new XAttribute("LayoutOnly", "no")));
+						Optional("DownloadUrl", payload.DownloadUrl)));
 				}
 			}
 

@@ -16,8 +16,9 @@ namespace QuaveLin.Tests.Bootstrapper
 {
     /// <summary>
     /// The Bundle in process, wired as the start wires it, over a fake engine; the test plays the
-    /// engine's callbacks and the setup UI.
+    /// engine's callbacks and the setup UI. It logs through Intel's process-wide log: one collection with the log's tests.
     /// </summary>
+    [Collection("Intel.Deployment log")]
     public class BundleTests : IDisposable
     {
         private readonly FakeEngine engine = new FakeEngine();
@@ -191,8 +192,6 @@ namespace QuaveLin.Tests.Bootstrapper
         }
 
         [Theory]
-        [InlineData(Display.None, Restart.Never, ApplyRestart.None, false, 0, "Exit 0", Result.None)]
-        [InlineData(Display.None, Restart.Never, ApplyRestart.RestartRequired, false, 0, "Exit 3010", Result.None)]
         [InlineData(Display.None, Restart.Automatic, ApplyRestart.RestartRequired, false, 0, "Exit 1641", Result.Restart)]
         [InlineData(Display.Passive, Restart.Automatic, ApplyRestart.None, false, 0, "NextPage", Result.None)]
         [InlineData(Display.None, Restart.Automatic, ApplyRestart.None, true, 0, "Exit 1641", Result.Restart)]

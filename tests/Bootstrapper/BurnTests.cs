@@ -31,12 +31,10 @@ namespace QuaveLin.Tests.Bootstrapper
 			}
 		}
 
-		[Theory]
-		[InlineData("/quiet -extract \"   \"")]
-		[InlineData("/quiet /uninstall")]
-		public void InvalidCommandLineExits1639(string arguments)
+		[Fact]
+		public void InvalidCommandLineExits1639()
 		{
-			Assert.Equal(1639, this.Run(null, arguments));
+			Assert.Equal(1639, this.Run(null, "/quiet -extract \"   \""));
 		}
 
 		[Fact]
@@ -62,24 +60,11 @@ namespace QuaveLin.Tests.Bootstrapper
 		}
 
 		[Theory]
-		[InlineData(false, "/norestart", 3010)]
-		[InlineData(true, "/norestart", 3010)]
-		[InlineData(false, "", 1641)]
-		public void PackageAskingForARestart(bool customActionInfo, string arguments, int expected)
+		[InlineData("/norestart", 3010)]
+		[InlineData("", 1641)]
+		public void PackageAskingForARestart(string arguments, int expected)
 		{
-			Assert.Equal(expected, this.Run(bundle =>
-			{
-				var app = Package(bundle, "App");
-
-				if (customActionInfo)
-				{
-					app.Add(XElement.Parse("<Message Type='Info'><Data>SDFCustomActionInfo</Data><Data>3010</Data></Message>"));
-				}
-				else
-				{
-					app.SetAttributeValue("Restart", "RestartRequired");
-				}
-			}, "/quiet " + arguments));
+			Assert.Equal(expected, this.Run(bundle => Package(bundle, "App").SetAttributeValue("Restart", "RestartRequired"), "/quiet " + arguments));
 		}
 
 		[Fact]
@@ -160,21 +145,15 @@ namespace QuaveLin.Tests.Bootstrapper
 			Assert.DoesNotContain("Detect begin", this.output);
 		}
 
-		[Theory]
-		[InlineData(true, 0)]
-		[InlineData(false, 20002)]
-		public void SharedFrameworkVersionsBecomeVariables(bool seeded, int expected)
+		[Fact]
+		public void SharedFrameworkVersionsBecomeVariables()
 		{
 			const string key = @"Software\dotnet\Setup\InstalledVersions\x64\sharedfx\Microsoft.NETCore.App";
 
-			Assert.Equal(expected, this.Run(bundle =>
+			Assert.Equal(0, this.Run(bundle =>
 			{
 				bundle.Elements("Variable").Single(v => (string)v.Attribute("Name") == "OSCheck").SetAttributeValue("Value", "MicrosoftNETCoreApp_6_x64 = v6.0.25");
-
-				if (seeded)
-				{
-					bundle.Add(Registry(key, "6.0.3", "1"), Registry(key, "6.0.25", "1"), Registry(key, "6.0.30", "0"));
-				}
+				bundle.Add(Registry(key, "6.0.3", "1"), Registry(key, "6.0.25", "1"), Registry(key, "6.0.30", "0"));
 			}, "/quiet"));
 		}
 

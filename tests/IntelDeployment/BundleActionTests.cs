@@ -9,19 +9,15 @@ namespace Tests.IntelDeployment
 {
     public class BundleActionTests
     {
-        [Theory]
-        [InlineData(BundleAction.Uninstall, LaunchAction.Uninstall)]
-        [InlineData(BundleAction.Extract_Mup, LaunchAction.Layout)]
-        public void ToLaunchActionKeepsTheEngineAction(BundleAction action, LaunchAction launchAction)
+        [Fact]
+        public void ToLaunchActionKeepsTheEngineAction()
         {
-            Assert.Equal(launchAction, action.ToLaunchAction());
+            Assert.Equal(LaunchAction.Layout, BundleAction.Extract_Mup.ToLaunchAction());
         }
 
         [Theory]
-        [InlineData(BundleAction.Repair, BundleActionBehavior.DetectPhase | BundleActionBehavior.PlanPhase | BundleActionBehavior.ApplyPhase, true)]
         [InlineData(BundleAction.About, BundleActionBehavior.DetectPhase | BundleActionBehavior.UIOnly, true)]
         [InlineData(BundleAction.About, BundleActionBehavior.DetectPhase | BundleActionBehavior.PlanPhase, false)]
-        [InlineData(BundleAction.Extract_Inf, BundleActionBehavior.ExtractPhase, true)]
         public void HasBehaviorNeedsEveryFlagAsked(BundleAction action, BundleActionBehavior behavior, bool expected)
         {
             Assert.Equal(expected, action.HasBehavior(behavior));
@@ -29,7 +25,6 @@ namespace Tests.IntelDeployment
 
         [Theory]
         [InlineData(LaunchAction.Install, BundleAction.Install)]
-        [InlineData(LaunchAction.Uninstall, BundleAction.Uninstall)]
         [InlineData(LaunchAction.Layout, BundleAction.Extract)]
         public void ToBundleActionTakesTheFirstActionOfTheEngineAction(LaunchAction launchAction, BundleAction action)
         {

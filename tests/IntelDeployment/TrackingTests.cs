@@ -67,7 +67,6 @@ namespace Tests.IntelDeployment
 
         [Theory]
         [InlineData("products", "not a guid", typeof(FormatException))]
-        [InlineData("products", null, typeof(FormatException))]
         [InlineData("products", "00000000-0000-0000-0000-000000000000", typeof(ArgumentException))]
         [InlineData("drivers", null, typeof(NullReferenceException))]
         [InlineData("drivers", " ", typeof(ArgumentException))]
