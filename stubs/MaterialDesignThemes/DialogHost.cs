@@ -102,6 +102,9 @@ namespace MaterialDesignThemes.Wpf
             host.dialogResult = new TaskCompletionSource<object>();
             host.DialogContent = content;
             host.IsOpen = true;
+            // The dialog's buttons asked CanExecute of the close command before they were inside
+            // the host; without a new query they stay disabled until the next input.
+            CommandManager.InvalidateRequerySuggested();
             return host.dialogResult.Task;
         }
 

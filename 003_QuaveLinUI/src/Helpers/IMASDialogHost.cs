@@ -13,9 +13,18 @@ namespace QuaveLin.UI.Helpers
         /// </summary>
         private const string RootDialog = "RootDialog";
 
+        /// <summary>
+        /// The dialog asked for last. The host shows one dialog at a time and prompts can come
+        /// together (e.g. the identify prompts of several drives on load), so each one is shown
+        /// once the one before it is closed.
+        /// </summary>
+        private static Task last = Task.CompletedTask;
+
         public Task<object> Show(object content)
         {
-            return DialogHost.Show(content, RootDialog);
+            var shown = last.ContinueWith(_ => DialogHost.Show(content, RootDialog), TaskScheduler.FromCurrentSynchronizationContext()).Unwrap();
+            last = shown;
+            return shown;
         }
     }
 }

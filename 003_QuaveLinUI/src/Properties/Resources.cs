@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Resources;
 
 namespace QuaveLin.UI.Properties
@@ -22,10 +21,5 @@ namespace QuaveLin.UI.Properties
                 return resourceManager;
             }
         }
-
-        /// <summary>
-        /// The culture of lookups made for this table; null means the current UI culture.
-        /// </summary>
-        public static CultureInfo Culture { get; set; }
     }
 }
