@@ -17,7 +17,7 @@ namespace ManagedTDK
         public unsafe DataIntegrityScan(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
         {
             this.device = device;
-            dataIntegrity = (Toolkit.features.health_scan.DataIntegrityScan*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.health_scan.DataIntegrityScan));
+            dataIntegrity = TDKInterop.alloc<Toolkit.features.health_scan.DataIntegrityScan>();
             Toolkit.features.health_scan.DataIntegrityScan.init(dataIntegrity, device.getDevice(), device.getPartition());
             progressDelegate = progressCallback;
             canceledDelegate = isCanceled;
@@ -44,27 +44,7 @@ namespace ManagedTDK
             }
         }
 
-        public override void execute()
-        {
-            Fail = false;
-            Pass = false;
-            if (worker != null && worker.IsBusy)
-                return;
-            IsCanceled = false;
-            IsComplete = false;
-            Progress = 0;
-            IsRunning = true;
-            OnStarted();
-            if (worker != null)
-            {
-                worker.RunWorkerAsync();
-            }
-            else
-            {
-                doWork(null, null);
-                runWorkerCompleted(null, null);
-            }
-        }
+        public override void execute() => start(worker, doWork, runWorkerCompleted);
 
         /// <summary>
         /// The scan sees the request at its next block and ends with Canceled.
@@ -103,7 +83,7 @@ namespace ManagedTDK
             if (dataIntegrity != null)
             {
                 Toolkit.features.health_scan.DataIntegrityScan.destroy(dataIntegrity);
-                TDKInterop.operator_delete(dataIntegrity, (ulong)sizeof(Toolkit.features.health_scan.DataIntegrityScan));
+                TDKInterop.free(dataIntegrity);
                 dataIntegrity = null;
             }
         }

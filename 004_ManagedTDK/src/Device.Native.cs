@@ -15,11 +15,11 @@ namespace ManagedTDK
         {
             block = new Semaphore(1, 1);
             members = new List<IDevice>();
-            this.device = (NativeStd.NativeBlockDevice*)TDKInterop.operator_new((ulong)sizeof(NativeStd.NativeBlockDevice));
+            this.device = TDKInterop.alloc<NativeStd.NativeBlockDevice>();
             NativeStd.NativeBlockDevice.copy(this.device, device);
             if (partition != null)
             {
-                this.partition = (Toolkit.core.Partition*)TDKInterop.operator_new((ulong)sizeof(Toolkit.core.Partition));
+                this.partition = TDKInterop.alloc<Toolkit.core.Partition>();
                 *this.partition = *partition;
             }
         }
@@ -43,7 +43,7 @@ namespace ManagedTDK
             return _;
         }
 
-        public virtual bool RAIDMember => forceRAIDMember || flag(DeviceFlag.RAIDMember);
+        public virtual unsafe bool RAIDMember => forceRAIDMember || partition == null && flag(DeviceFlag.RAIDMember);
         public virtual bool Intel => flag(DeviceFlag.Intel);
         public virtual bool IntelRAIDArray => flag(DeviceFlag.IntelRAIDArray);
         public virtual bool IsNVMe => flag(DeviceFlag.NVMe);
@@ -88,12 +88,12 @@ namespace ManagedTDK
             if (device != null)
             {
                 NativeStd.NativeBlockDevice.release(device);
-                TDKInterop.operator_delete(device, (ulong)sizeof(NativeStd.NativeBlockDevice));
+                TDKInterop.free(device);
                 device = null;
             }
             if (partition != null)
             {
-                TDKInterop.operator_delete(partition, (ulong)sizeof(Toolkit.core.Partition));
+                TDKInterop.free(partition);
                 partition = null;
             }
         }

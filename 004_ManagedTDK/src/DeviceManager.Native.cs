@@ -8,7 +8,7 @@ namespace ManagedTDK
         public unsafe DeviceManager()
         {
             devices = new List<IDevice>();
-            deviceManager = (Toolkit.core.DeviceManager*)TDKInterop.operator_new((ulong)sizeof(Toolkit.core.DeviceManager));
+            deviceManager = TDKInterop.alloc<Toolkit.core.DeviceManager>();
             Toolkit.core.DeviceManager.init(deviceManager);
         }
 
@@ -40,7 +40,6 @@ namespace ManagedTDK
                     NativeStd.NativeBlockDevice.release(&memberHandle);
                 }
                 addPartitions(device, &handle);
-                device.SubDeviceCount = device.Members.Count;
                 found.Add(device);
                 NativeStd.NativeBlockDevice.release(&handle);
             }
@@ -69,7 +68,7 @@ namespace ManagedTDK
             if (deviceManager != null)
             {
                 Toolkit.core.DeviceManager.destroy(deviceManager);
-                TDKInterop.operator_delete(deviceManager, (ulong)sizeof(Toolkit.core.DeviceManager));
+                TDKInterop.free(deviceManager);
                 deviceManager = null;
             }
         }

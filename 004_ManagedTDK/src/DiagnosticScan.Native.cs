@@ -21,9 +21,9 @@ namespace ManagedTDK
         public unsafe DiagnosticScan(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
         {
             this.device = device;
-            readScan = (Toolkit.features.health_scan.ReadScan*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.health_scan.ReadScan));
+            readScan = TDKInterop.alloc<Toolkit.features.health_scan.ReadScan>();
             Toolkit.features.health_scan.ReadScan.init(readScan, device.getDevice());
-            dataIntegrity = (Toolkit.features.health_scan.DataIntegrityScan*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.health_scan.DataIntegrityScan));
+            dataIntegrity = TDKInterop.alloc<Toolkit.features.health_scan.DataIntegrityScan>();
             Toolkit.features.health_scan.DataIntegrityScan.init(dataIntegrity, device.getDevice(), device.getPartition());
             readScanCanEnable = Toolkit.features.health_scan.ReadScan.supported(readScan);
             dataIntegrityCanEnable = Toolkit.features.health_scan.DataIntegrityScan.supported(dataIntegrity);
@@ -134,13 +134,13 @@ namespace ManagedTDK
             if (readScan != null)
             {
                 Toolkit.features.health_scan.ReadScan.destroy(readScan);
-                TDKInterop.operator_delete(readScan, (ulong)sizeof(Toolkit.features.health_scan.ReadScan));
+                TDKInterop.free(readScan);
                 readScan = null;
             }
             if (dataIntegrity != null)
             {
                 Toolkit.features.health_scan.DataIntegrityScan.destroy(dataIntegrity);
-                TDKInterop.operator_delete(dataIntegrity, (ulong)sizeof(Toolkit.features.health_scan.DataIntegrityScan));
+                TDKInterop.free(dataIntegrity);
                 dataIntegrity = null;
             }
         }

@@ -14,7 +14,7 @@ namespace ManagedTDK
         public unsafe FirmwareUpdate(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
         {
             this.device = device;
-            firmwareUpdate = (Toolkit.features.firmware_update.FirmwareUpdate*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.firmware_update.FirmwareUpdate));
+            firmwareUpdate = TDKInterop.alloc<Toolkit.features.firmware_update.FirmwareUpdate>();
             Toolkit.features.firmware_update.FirmwareUpdate.init(firmwareUpdate, device.getDevice());
             progressDelegate = progressCallback;
             if (createBackgroundWorker)
@@ -33,27 +33,7 @@ namespace ManagedTDK
             return TDKInterop.run(device, status => Toolkit.features.firmware_update.FirmwareUpdate.check(firmwareUpdate, status));
         }
 
-        public override void execute()
-        {
-            Fail = false;
-            Pass = false;
-            if (worker != null && worker.IsBusy)
-                return;
-            IsCanceled = false;
-            IsComplete = false;
-            Progress = 0;
-            IsRunning = true;
-            OnStarted();
-            if (worker != null)
-            {
-                worker.RunWorkerAsync();
-            }
-            else
-            {
-                doWork(null, null);
-                runWorkerCompleted(null, null);
-            }
-        }
+        public override void execute() => start(worker, doWork, runWorkerCompleted);
 
         /// <summary>
         /// Only records the request: an update, once started, runs to its end.
@@ -94,7 +74,7 @@ namespace ManagedTDK
             if (firmwareUpdate != null)
             {
                 Toolkit.features.firmware_update.FirmwareUpdate.destroy(firmwareUpdate);
-                TDKInterop.operator_delete(firmwareUpdate, (ulong)sizeof(Toolkit.features.firmware_update.FirmwareUpdate));
+                TDKInterop.free(firmwareUpdate);
                 firmwareUpdate = null;
             }
         }

@@ -17,7 +17,7 @@ namespace ManagedTDK
         public unsafe HealthScan(Interfaces.IDevice device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
         {
             this.device = (Device)device;
-            healthMetrics = (Toolkit.features.health_metrics.HealthMetrics*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.health_metrics.HealthMetrics));
+            healthMetrics = TDKInterop.alloc<Toolkit.features.health_metrics.HealthMetrics>();
             Toolkit.features.health_metrics.HealthMetrics.init(healthMetrics, this.device.getDevice());
             if (createBackgroundWorker)
             {
@@ -33,26 +33,7 @@ namespace ManagedTDK
 
         public override int Life => life;
 
-        public override void execute()
-        {
-            Fail = false;
-            Pass = false;
-            if (worker != null && worker.IsBusy)
-                return;
-            IsCanceled = false;
-            IsComplete = false;
-            IsRunning = true;
-            OnStarted();
-            if (worker != null)
-            {
-                worker.RunWorkerAsync();
-            }
-            else
-            {
-                doWork(null, null);
-                runWorkerCompleted(null, null);
-            }
-        }
+        public override void execute() => start(worker, doWork, runWorkerCompleted);
 
         unsafe void doWork(object sender, DoWorkEventArgs e)
         {
@@ -89,7 +70,7 @@ namespace ManagedTDK
             if (healthMetrics != null)
             {
                 Toolkit.features.health_metrics.HealthMetrics.destroy(healthMetrics);
-                TDKInterop.operator_delete(healthMetrics, (ulong)sizeof(Toolkit.features.health_metrics.HealthMetrics));
+                TDKInterop.free(healthMetrics);
                 healthMetrics = null;
             }
         }

@@ -15,7 +15,7 @@ namespace ManagedTDK
         {
             this.device = device;
             namespaceIdItems = new List<DeviceInformationItem>();
-            identify = (Toolkit.features.identify.Identify*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.identify.Identify));
+            identify = TDKInterop.alloc<Toolkit.features.identify.Identify>();
             Toolkit.features.identify.Identify.init(identify, device.getDevice());
             if (createBackgroundWorker)
             {
@@ -45,7 +45,7 @@ namespace ManagedTDK
         {
             if (data == null)
             {
-                data = (Toolkit.core.Payload*)TDKInterop.operator_new((ulong)sizeof(Toolkit.core.Payload));
+                data = TDKInterop.alloc<Toolkit.core.Payload>();
                 Toolkit.core.Payload.init(data);
             }
             var items = new List<DeviceInformationItem>();
@@ -89,13 +89,13 @@ namespace ManagedTDK
             if (identify != null)
             {
                 Toolkit.features.identify.Identify.destroy(identify);
-                TDKInterop.operator_delete(identify, (ulong)sizeof(Toolkit.features.identify.Identify));
+                TDKInterop.free(identify);
                 identify = null;
             }
             if (data != null)
             {
                 Toolkit.core.Payload.destroy(data);
-                TDKInterop.operator_delete(data, (ulong)sizeof(Toolkit.core.Payload));
+                TDKInterop.free(data);
                 data = null;
             }
         }

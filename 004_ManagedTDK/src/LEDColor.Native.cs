@@ -10,7 +10,7 @@ namespace ManagedTDK
         public unsafe LEDColor(Device device)
         {
             this.device = device;
-            led = (Toolkit.features.nvme_features.LEDActivity*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.nvme_features.LEDActivity));
+            led = TDKInterop.alloc<Toolkit.features.nvme_features.LEDActivity>();
             Toolkit.features.nvme_features.LEDActivity.init(led, device.getDevice());
             color = Toolkit.features.nvme_features.LEDActivity.get_color(led);
         }
@@ -60,7 +60,7 @@ namespace ManagedTDK
             if (led != null)
             {
                 Toolkit.features.nvme_features.LEDActivity.destroy(led);
-                TDKInterop.operator_delete(led, (ulong)sizeof(Toolkit.features.nvme_features.LEDActivity));
+                TDKInterop.free(led);
                 led = null;
             }
         }

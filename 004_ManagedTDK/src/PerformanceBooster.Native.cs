@@ -10,7 +10,7 @@ namespace ManagedTDK
         public unsafe PerformanceBooster(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
         {
             this.device = device;
-            forceFlush = (Toolkit.features.force_flush.ForceFlush*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.force_flush.ForceFlush));
+            forceFlush = TDKInterop.alloc<Toolkit.features.force_flush.ForceFlush>();
             Toolkit.features.force_flush.ForceFlush.init(forceFlush, device.getDevice());
             if (createBackgroundWorker)
             {
@@ -25,26 +25,7 @@ namespace ManagedTDK
         /// <summary>
         /// Flushes the drive's write cache to the media.
         /// </summary>
-        public override void execute()
-        {
-            Fail = false;
-            Pass = false;
-            if (worker != null && worker.IsBusy)
-                return;
-            IsCanceled = false;
-            IsComplete = false;
-            IsRunning = true;
-            OnStarted();
-            if (worker != null)
-            {
-                worker.RunWorkerAsync();
-            }
-            else
-            {
-                doWork(null, null);
-                runWorkerCompleted(null, null);
-            }
-        }
+        public override void execute() => start(worker, doWork, runWorkerCompleted);
 
         /// <summary>
         /// Only records the request: a flush is one command.
@@ -74,7 +55,7 @@ namespace ManagedTDK
             if (forceFlush != null)
             {
                 Toolkit.features.force_flush.ForceFlush.destroy(forceFlush);
-                TDKInterop.operator_delete(forceFlush, (ulong)sizeof(Toolkit.features.force_flush.ForceFlush));
+                TDKInterop.free(forceFlush);
                 forceFlush = null;
             }
         }

@@ -14,7 +14,7 @@ namespace ManagedTDK
         public unsafe ReadScan(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
         {
             this.device = device;
-            readScan = (Toolkit.features.health_scan.ReadScan*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.health_scan.ReadScan));
+            readScan = TDKInterop.alloc<Toolkit.features.health_scan.ReadScan>();
             Toolkit.features.health_scan.ReadScan.init(readScan, device.getDevice());
             progressDelegate = progressCallback;
             canceledDelegate = isCanceled;
@@ -41,27 +41,7 @@ namespace ManagedTDK
             }
         }
 
-        public override void execute()
-        {
-            Fail = false;
-            Pass = false;
-            if (worker != null && worker.IsBusy)
-                return;
-            IsCanceled = false;
-            IsComplete = false;
-            Progress = 0;
-            IsRunning = true;
-            OnStarted();
-            if (worker != null)
-            {
-                worker.RunWorkerAsync();
-            }
-            else
-            {
-                doWork(null, null);
-                runWorkerCompleted(null, null);
-            }
-        }
+        public override void execute() => start(worker, doWork, runWorkerCompleted);
 
         /// <summary>
         /// The scan sees the request at its next block and ends with Canceled.
@@ -100,7 +80,7 @@ namespace ManagedTDK
             if (readScan != null)
             {
                 Toolkit.features.health_scan.ReadScan.destroy(readScan);
-                TDKInterop.operator_delete(readScan, (ulong)sizeof(Toolkit.features.health_scan.ReadScan));
+                TDKInterop.free(readScan);
                 readScan = null;
             }
         }

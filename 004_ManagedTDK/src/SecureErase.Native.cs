@@ -10,7 +10,7 @@ namespace ManagedTDK
         public unsafe SecureErase(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
         {
             this.device = device;
-            deleteFeature = (Toolkit.features.format.Delete*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.format.Delete));
+            deleteFeature = TDKInterop.alloc<Toolkit.features.format.Delete>();
             Toolkit.features.format.Delete.init(deleteFeature, device.getDevice());
             progressDelegate = progressCallback;
             canceledDelegate = isCanceled;
@@ -28,27 +28,7 @@ namespace ManagedTDK
         /// The toolkit refuses a drive whose security is frozen (SecurityFrozen) or that holds
         /// partitions (HasPartition).
         /// </summary>
-        public override void execute()
-        {
-            Fail = false;
-            Pass = false;
-            if (worker != null && worker.IsBusy)
-                return;
-            IsCanceled = false;
-            IsComplete = false;
-            Progress = 0;
-            IsRunning = true;
-            OnStarted();
-            if (worker != null)
-            {
-                worker.RunWorkerAsync();
-            }
-            else
-            {
-                doWork(null, null);
-                runWorkerCompleted(null, null);
-            }
-        }
+        public override void execute() => start(worker, doWork, runWorkerCompleted);
 
         public override void cancel()
         {
@@ -84,7 +64,7 @@ namespace ManagedTDK
             if (deleteFeature != null)
             {
                 Toolkit.features.format.Delete.destroy(deleteFeature);
-                TDKInterop.operator_delete(deleteFeature, (ulong)sizeof(Toolkit.features.format.Delete));
+                TDKInterop.free(deleteFeature);
                 deleteFeature = null;
             }
         }

@@ -14,7 +14,7 @@ namespace ManagedTDK
         public unsafe Smart(Device device, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool createBackgroundWorker)
         {
             this.device = device;
-            smart = (Toolkit.features.smart.SMART*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.smart.SMART));
+            smart = TDKInterop.alloc<Toolkit.features.smart.SMART>();
             Toolkit.features.smart.SMART.init(smart, device.getDevice());
             if (createBackgroundWorker)
             {
@@ -62,7 +62,7 @@ namespace ManagedTDK
             if (smart != null)
             {
                 Toolkit.features.smart.SMART.destroy(smart);
-                TDKInterop.operator_delete(smart, (ulong)sizeof(Toolkit.features.smart.SMART));
+                TDKInterop.free(smart);
                 smart = null;
             }
         }

@@ -5,7 +5,7 @@ namespace ManagedTDK
         public unsafe StandbyImmediate(Device device)
         {
             this.device = device;
-            standbyImmediate = (Toolkit.features.standby_immediate.StandbyImmediate*)TDKInterop.operator_new((ulong)sizeof(Toolkit.features.standby_immediate.StandbyImmediate));
+            standbyImmediate = TDKInterop.alloc<Toolkit.features.standby_immediate.StandbyImmediate>();
             Toolkit.features.standby_immediate.StandbyImmediate.init(standbyImmediate, device.getDevice());
         }
 
@@ -34,7 +34,7 @@ namespace ManagedTDK
             if (standbyImmediate != null)
             {
                 Toolkit.features.standby_immediate.StandbyImmediate.destroy(standbyImmediate);
-                TDKInterop.operator_delete(standbyImmediate, (ulong)sizeof(Toolkit.features.standby_immediate.StandbyImmediate));
+                TDKInterop.free(standbyImmediate);
                 standbyImmediate = null;
             }
         }

@@ -54,12 +54,25 @@ namespace ManagedTDK
         }
 
         /// <summary>
+        /// Native memory for one T; release it with free.
+        /// </summary>
+        public static T* alloc<T>() where T : unmanaged
+        {
+            return (T*)operator_new((ulong)sizeof(T));
+        }
+
+        public static void free<T>(T* p) where T : unmanaged
+        {
+            operator_delete(p, (ulong)sizeof(T));
+        }
+
+        /// <summary>
         /// A natively allocated callback target holding a handle to owner; free it with
         /// free_target once the toolkit call has returned.
         /// </summary>
         public static T* new_target<T>(object owner) where T : unmanaged
         {
-            T* target = (T*)operator_new((ulong)sizeof(T));
+            T* target = alloc<T>();
             *(IntPtr*)target = GCHandle.ToIntPtr(GCHandle.Alloc(owner));
             return target;
         }
@@ -67,7 +80,7 @@ namespace ManagedTDK
         public static void free_target<T>(T* target) where T : unmanaged
         {
             GCHandle.FromIntPtr(*(IntPtr*)target).Free();
-            operator_delete(target, (ulong)sizeof(T));
+            free(target);
         }
 
         static object resolve(IntPtr handle)

@@ -35,7 +35,8 @@ namespace QuaveLin.Tests.TDK
             Assert.True(volume.RAID && volume.IntelRAIDArray);
             Assert.Equal(new[] { "m1", "m2" }, volume.Members.Select(m => m.SerialNumber));
             Assert.All(volume.Members, m => Assert.True(m.RAIDMember && m is Device));
-            Assert.Equal("G", volume.Members[0].Members.Single().PartitionLetter);
+            var g = volume.Members[0].Members.Single();
+            Assert.True(g.PartitionLetter == "G" && !g.RAIDMember);
             Assert.Equal(2, volume.SubDeviceCount);
             Assert.True(((Device)volume).isConnected());
 

@@ -55,6 +55,30 @@ namespace Interfaces
             Started?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Starts a run unless the worker is busy: on the worker when there is one, else on the
+        /// calling thread, returning when it has ended.
+        /// </summary>
+        protected void start(BackgroundWorker worker, DoWorkEventHandler doWork, RunWorkerCompletedEventHandler completed)
+        {
+            Fail = false;
+            Pass = false;
+            if (worker != null && worker.IsBusy)
+                return;
+            IsCanceled = false;
+            IsComplete = false;
+            Progress = 0;
+            IsRunning = true;
+            OnStarted();
+            if (worker != null)
+                worker.RunWorkerAsync();
+            else
+            {
+                doWork(null, null);
+                completed(null, null);
+            }
+        }
+
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));

@@ -114,7 +114,7 @@ namespace Toolkit.core
         /// <summary>
         /// The data file, or null when the drive has none.
         /// </summary>
-        public string DataPath => Get("data") == "" ? null : Path.Combine(Path.GetDirectoryName(File), Get("data"));
+        public string DataPath => RelativePath("data");
 
         public string RelativePath(string key) => Get(key) == "" ? null : Path.Combine(Path.GetDirectoryName(File), Get(key));
 

@@ -139,16 +139,10 @@ namespace Toolkit.features.telemetry
     public unsafe struct Telemetry
     {
         public long device;
-        public bool host;
-        public bool controller;
-        public uint retries;
 
         public static Telemetry* init(Telemetry* self, NativeStd.NativeBlockDevice* device, bool host, bool controller, uint retries)
         {
             self->device = Drive.Acquire(device);
-            self->host = host;
-            self->controller = controller;
-            self->retries = retries;
             return self;
         }
 
