@@ -119,15 +119,7 @@ namespace ManagedTDK
                 result = scanResult;
         }
 
-        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
-        {
-            Status = result;
-            IsCanceled = TDKInterop.same(result, FeatureStatusCodes.Canceled);
-            Pass = TDKInterop.same(result, TDKStatusCodes.NoErrors);
-            Fail = !Pass && !IsCanceled;
-            IsComplete = true;
-            IsRunning = false;
-        }
+        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => finish(result);
 
         unsafe void dispose_cxx_reference()
         {

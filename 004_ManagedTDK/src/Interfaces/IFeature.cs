@@ -79,6 +79,20 @@ namespace Interfaces
             }
         }
 
+        /// <summary>
+        /// Ends a run that can be cancelled: Canceled ends it cancelled, NoErrors passes it and any
+        /// other status fails it.
+        /// </summary>
+        protected void finish(IStatus result)
+        {
+            Status = result;
+            IsCanceled = ManagedTDK.TDKInterop.same(result, ManagedTDK.FeatureStatusCodes.Canceled);
+            Pass = ManagedTDK.TDKInterop.same(result, ManagedTDK.TDKStatusCodes.NoErrors);
+            Fail = !Pass && !IsCanceled;
+            IsComplete = true;
+            IsRunning = false;
+        }
+
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
