@@ -110,7 +110,8 @@ namespace Bootstrapper.Core
                                 this.End(code);
                             }
                         }, true);
-                        eventAggregator.GetEvent<DisplayRestartEvent>().Subscribe(() => this.End(this.bundle.Status ?? 0), true);
+                        // Without a UI nobody starts the restart: it is required.
+                        eventAggregator.GetEvent<DisplayRestartEvent>().Subscribe(() => this.End(Win32Error.SuccessRestartRequired), true);
                         eventAggregator.GetEvent<NextPageEvent>().Subscribe(() => this.EndWithoutUI(), true);
                         eventAggregator.GetEvent<DetectionCompleteEvent>().Subscribe(args => this.EndWithoutUI(), true);
                     }
