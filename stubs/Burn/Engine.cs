@@ -75,11 +75,6 @@ namespace Burn
 			Environment.Exit(code);
 		}
 
-		public void GetPackageCount(out int pcPackages)
-		{
-			pcPackages = this.Description.Packages.Count;
-		}
-
 		public int GetVariableNumeric(string wzVariable, out long pllValue)
 		{
 			var value = this.Variables[wzVariable];
@@ -138,11 +133,6 @@ namespace Burn
 			return CopyOut(this.Variables.Format(wzIn), wzOut, ref pcchOut);
 		}
 
-		public int EscapeString(string wzIn, StringBuilder wzOut, ref int pcchOut)
-		{
-			return CopyOut(Variables.Escape(wzIn), wzOut, ref pcchOut);
-		}
-
 		private static int CopyOut(string text, StringBuilder output, ref int length)
 		{
 			if (length < text.Length + 1)
@@ -167,31 +157,10 @@ namespace Burn
 			this.Write(level.ToString(), wzMessage);
 		}
 
-		public void SendEmbeddedError(int dwErrorCode, string wzMessage, int dwUIHint, out int pnResult)
-		{
-			// Only an engine started by another engine has a parent to send to.
-			pnResult = (int)Result.None;
-		}
-
-		public void SendEmbeddedProgress(int dwProgressPercentage, int dwOverallProgressPercentage, out int pnResult)
-		{
-			pnResult = (int)Result.None;
-		}
-
-		public void SetUpdate(string wzLocalSource, string wzDownloadSource, long qwValue, UpdateHashType hashType, byte[] rgbHash, int cbHash)
-		{
-			this.Write("Engine", $"Update set: {wzLocalSource} {wzDownloadSource}");
-		}
-
 		public void SetLocalSource(string wzPackageOrContainerId, string wzPayloadId, string wzPath)
 		{
 			this.LocalSources[wzPackageOrContainerId + "/" + wzPayloadId] = wzPath;
 			this.Write("Engine", $"Local source of {wzPackageOrContainerId}/{wzPayloadId}: {wzPath}");
-		}
-
-		public void SetDownloadSource(string wzPackageOrContainerId, string wzPayloadId, string wzUrl, string wzUser, string wzPassword)
-		{
-			this.Write("Engine", $"Download source of {wzPackageOrContainerId}/{wzPayloadId}: {wzUrl}");
 		}
 
 		public void SetVariableNumeric(string wzVariable, long llValue)
@@ -209,10 +178,6 @@ namespace Burn
 			this.Variables[wzVariable] = Variables.LongToVersion(qwValue);
 		}
 
-		public void CloseSplashScreen()
-		{
-		}
-
 		public void Detect(IntPtr hwndParent)
 		{
 			this.queue.Add(this.Chain.Detect);
@@ -221,12 +186,6 @@ namespace Burn
 		public void Plan(LaunchAction action)
 		{
 			this.queue.Add(() => this.Chain.Plan(action));
-		}
-
-		public int Elevate(IntPtr hwndParent)
-		{
-			// Nothing here needs rights beyond the current user's.
-			return 0;
 		}
 
 		public void Apply(IntPtr hwndParent)
@@ -266,5 +225,22 @@ namespace Burn
 				this.Application.OnLaunchApprovedExeComplete(hr, 0);
 			});
 		}
+
+		// The members below are never called by the setup application.
+		public void GetPackageCount(out int pcPackages) { throw new NotSupportedException(); }
+
+		public int EscapeString(string wzIn, StringBuilder wzOut, ref int pcchOut) { throw new NotSupportedException(); }
+
+		public void SendEmbeddedError(int dwErrorCode, string wzMessage, int dwUIHint, out int pnResult) { throw new NotSupportedException(); }
+
+		public void SendEmbeddedProgress(int dwProgressPercentage, int dwOverallProgressPercentage, out int pnResult) { throw new NotSupportedException(); }
+
+		public void SetUpdate(string wzLocalSource, string wzDownloadSource, long qwValue, UpdateHashType hashType, byte[] rgbHash, int cbHash) { throw new NotSupportedException(); }
+
+		public void SetDownloadSource(string wzPackageOrContainerId, string wzPayloadId, string wzUrl, string wzUser, string wzPassword) { throw new NotSupportedException(); }
+
+		public void CloseSplashScreen() { throw new NotSupportedException(); }
+
+		public int Elevate(IntPtr hwndParent) { throw new NotSupportedException(); }
 	}
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Text;
 using System.Text.RegularExpressions;
 
 namespace Burn
@@ -122,29 +121,16 @@ namespace Burn
 			});
 		}
 
-		public static string Escape(string text)
-		{
-			var builder = new StringBuilder();
-
-			foreach (var c in text ?? string.Empty)
-			{
-				builder.Append(c == '[' || c == ']' ? "[\\" + c + "]" : c.ToString());
-			}
-
-			return builder.ToString();
-		}
-
 		public bool Evaluate(string condition)
 		{
 			return new ConditionParser(this, condition).Parse();
 		}
 
 		// The part of the engine's condition language that bundles use: variables, quoted strings,
-		// numbers, versions (v1.2.3), comparisons (= <> < <= > >=, ~ for ignoring case, >< << >> for
-		// contains, starts and ends with), AND, OR, NOT and parentheses.
+		// numbers, versions (v1.2.3), comparisons (= <> < <= > >=), AND, OR, NOT and parentheses.
 		private sealed class ConditionParser
 		{
-			private static readonly Regex Token = new Regex(@"\G\s*(?:(?<op>~?(?:<>|<=|>=|><|<<|>>|=|<|>))|(?<p>[()])|""(?<str>[^""]*)""|(?<ver>[vV]\d+(?:\.\d+){0,3})(?![\w.])|(?<num>-?\d+)(?![\w.])|(?<id>[A-Za-z_][\w.]*))");
+			private static readonly Regex Token = new Regex(@"\G\s*(?:(?<op><>|<=|>=|=|<|>)|(?<p>[()])|""(?<str>[^""]*)""|(?<ver>[vV]\d+(?:\.\d+){0,3})(?![\w.])|(?<num>-?\d+)(?![\w.])|(?<id>[A-Za-z_][\w.]*))");
 
 			private readonly Variables variables;
 			private readonly List<Match> tokens = new List<Match>();
@@ -284,11 +270,9 @@ namespace Burn
 			{
 				if (left == null || right == null)
 				{
-					return op.TrimStart('~') == "<>" ? left != right : left == null && right == null && op.TrimStart('~') == "=";
+					return op == "<>" ? left != right : left == null && right == null && op == "=";
 				}
 
-				var ignoreCase = op.StartsWith("~");
-				op = op.TrimStart('~');
 				int order;
 
 				if (left is Version || right is Version)
@@ -306,21 +290,7 @@ namespace Burn
 				}
 				else
 				{
-					var ls = AsString(left);
-					var rs = AsString(right);
-					var comparison = ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
-
-					switch (op)
-					{
-						case "><":
-							return ls.IndexOf(rs, comparison) >= 0;
-						case "<<":
-							return ls.StartsWith(rs, comparison);
-						case ">>":
-							return ls.EndsWith(rs, comparison);
-					}
-
-					order = string.Compare(ls, rs, comparison);
+					order = string.Compare(AsString(left), AsString(right), StringComparison.Ordinal);
 				}
 
 				switch (op)

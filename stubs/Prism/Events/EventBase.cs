@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 
 namespace Prism.Events
 {
@@ -75,9 +74,6 @@ namespace Prism.Events
                 {
                     case ThreadOption.UIThread when SynchronizationContext != null:
                         SynchronizationContext.Post(_ => invoke(action, payload), null);
-                        break;
-                    case ThreadOption.BackgroundThread:
-                        Task.Run(() => invoke(action, payload));
                         break;
                     default:
                         invoke(action, payload);

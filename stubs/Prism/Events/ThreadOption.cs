@@ -9,8 +9,6 @@ namespace Prism.Events
         /// <summary>Synchronously, on the thread that publishes.</summary>
         PublisherThread,
         /// <summary>Posted to the synchronization context the aggregator was built on.</summary>
-        UIThread,
-        /// <summary>On a thread pool thread.</summary>
-        BackgroundThread
+        UIThread
     }
 }
