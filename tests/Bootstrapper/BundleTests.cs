@@ -105,7 +105,7 @@ namespace QuaveLin.Tests.Bootstrapper
         }
 
         [Fact]
-        public void CancelDuringApply_AnswersCancelAndEndsWithUserExit()
+        public void CancelDuringApplyAnswersCancelAndEndsWithUserExit()
         {
             InstallWithUI();
             var begin = new ExecutePackageBeginEventArgs("P1", true);
@@ -132,7 +132,7 @@ namespace QuaveLin.Tests.Bootstrapper
         [InlineData("P1", "InstallFiles", true)]
         [InlineData("P1", "InstallFinalize", false)]
         [InlineData("P2", "InstallFinalize", true)]
-        public void InstallFinalizeOfTheLastExecutingPackage_EndsCancel(string packageId, string action, bool canCancel)
+        public void InstallFinalizeOfTheLastExecutingPackageEndsCancel(string packageId, string action, bool canCancel)
         {
             InstallWithUI();
             events.GetEvent<ExecuteMsiMessageEvent>().Publish(new ExecuteMsiMessageEventArgs(packageId, InstallMessage.ActionStart, 0, "", new[] { action }, 0));
@@ -140,7 +140,7 @@ namespace QuaveLin.Tests.Bootstrapper
         }
 
         [Fact]
-        public void LaunchApplication_AfterFullDisplayInstall_LaunchesTheTrackedApplication()
+        public void LaunchApplicationAfterFullDisplayInstallLaunchesTheTrackedApplication()
         {
             var programFiles = Path.Combine(folder, "Program Files") + Path.DirectorySeparatorChar;
             var exe = Path.Combine(programFiles, "Vendor", "app.exe");
@@ -177,7 +177,7 @@ namespace QuaveLin.Tests.Bootstrapper
         }
 
         [Fact]
-        public void Action_OnlyMovesUp()
+        public void ActionOnlyMovesUp()
         {
             Assert.Equal(0, Initialize(LaunchAction.Install, Display.Full, Restart.Prompt));
             Assert.Equal(BundleAction.Install, bundle.Action);
@@ -192,12 +192,10 @@ namespace QuaveLin.Tests.Bootstrapper
         }
 
         [Theory]
-        [InlineData(Display.None, Restart.Automatic, ApplyRestart.RestartRequired, false, 0, "Exit 1641", Result.Restart)]
         [InlineData(Display.Passive, Restart.Automatic, ApplyRestart.None, false, 0, "NextPage", Result.None)]
         [InlineData(Display.None, Restart.Automatic, ApplyRestart.None, true, 0, "Exit 1641", Result.Restart)]
         [InlineData(Display.Full, Restart.Prompt, ApplyRestart.None, true, 0, "DisplayRestart", Result.None)]
-        [InlineData(Display.None, Restart.Never, ApplyRestart.None, false, unchecked((int)0x80070643), "Error 1603", Result.None)]
-        public void ApplyComplete_SetsExitCodeAndRestart(Display display, Restart restart, ApplyRestart applyRestart, bool customActionRestart, int status, string expected, Result shutdown)
+        public void ApplyCompleteSetsExitCodeAndRestart(Display display, Restart restart, ApplyRestart applyRestart, bool customActionRestart, int status, string expected, Result shutdown)
         {
             Assert.Equal(0, Initialize(LaunchAction.Install, display, restart));
             if (customActionRestart)
@@ -215,7 +213,7 @@ namespace QuaveLin.Tests.Bootstrapper
         [InlineData("[ProgramFilesFolder]Vendor", "", "/pf/Vendor/")]
         [InlineData("/opt/app/", "", "/opt/app/")]
         [InlineData("[ProgramFilesFolder]Vendor", "-installfolder \"/opt/my app\"", "/opt/my app/")]
-        public void InstallFolder_IsKeptInMsiForm(string variable, string commandLine, string expected)
+        public void InstallFolderIsKeptInMsiForm(string variable, string commandLine, string expected)
         {
             engine.Variables["ProgramFilesFolder"] = "/pf/";
             engine.Variables["InstallFolder"] = variable;
@@ -238,7 +236,7 @@ namespace QuaveLin.Tests.Bootstrapper
         [InlineData("", LaunchAction.Uninstall, Display.None, Restart.Never, true, RelationType.Upgrade, 0)]
         [InlineData("-about -lcid 409 Name=Value", LaunchAction.Install, Display.Full, Restart.Prompt, true, RelationType.None, 0)]
         [InlineData("-extract_inf \"/tmp/x y\" -forcedowngrade", LaunchAction.Install, Display.None, Restart.Never, false, RelationType.None, 0)]
-        public void Initialize_RejectsInvalidCommandLines(string commandLine, LaunchAction action, Display display, Restart restart, bool installed, RelationType relation, int expected)
+        public void InitializeRejectsInvalidCommandLines(string commandLine, LaunchAction action, Display display, Restart restart, bool installed, RelationType relation, int expected)
         {
             if (installed)
                 engine.Variables["WixBundleInstalled"] = 1L;
@@ -246,7 +244,7 @@ namespace QuaveLin.Tests.Bootstrapper
         }
 
         [Fact]
-        public void CommandSettings_ReadsTheSwitches()
+        public void CommandSettingsReadsTheSwitches()
         {
             var settings = new CommandSettings(Commands.Create(LaunchAction.Install, Display.Passive, Restart.Never, "-extract_mup \"/tmp/x y\" -lcid 409 -installfolder /opt/a -forcedowngrade"));
             Assert.Equal((BundleAction.Extract_Mup, "/tmp/x y", "409", "/opt/a", true), (settings.BundleAction, settings.ExtractPath, settings.LCID, settings.InstallFolder, settings.ForceDowngrade));

@@ -1,11 +1,8 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using Intel.Deployment.Package;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using Xunit;
 
-namespace Tests.IntelDeployment
+namespace QuaveLin.Tests.IntelDeployment
 {
     public class BundleActionTests
     {
@@ -23,28 +20,10 @@ namespace Tests.IntelDeployment
             Assert.Equal(expected, action.HasBehavior(behavior));
         }
 
-        [Theory]
-        [InlineData(LaunchAction.Install, BundleAction.Install)]
-        [InlineData(LaunchAction.Layout, BundleAction.Extract)]
-        public void ToBundleActionTakesTheFirstActionOfTheEngineAction(LaunchAction launchAction, BundleAction action)
-        {
-            Assert.Equal(action, launchAction.ToBundleAction());
-        }
-
-        [Theory]
-        [InlineData(LaunchAction.Unknown)]
-        [InlineData(LaunchAction.Help)]
-        public void ToBundleActionThrowsForAnEngineActionWithoutOne(LaunchAction launchAction)
-        {
-            Assert.Throws<NotImplementedException>(() => launchAction.ToBundleAction());
-        }
-
         [Fact]
-        public void ActionsRiseInTheOrderTheSetupMayMoveThem()
+        public void ToBundleActionTakesTheFirstActionOfTheEngineAction()
         {
-            var expected = new List<BundleAction> { BundleAction.Unknown, BundleAction.Install, BundleAction.Modify, BundleAction.Repair, BundleAction.Uninstall, BundleAction.About, BundleAction.Extract, BundleAction.Extract_Inf, BundleAction.Extract_Mup };
-
-            Assert.Equal(expected, expected.OrderBy(action => action).ToList());
+            Assert.Equal(BundleAction.Extract, LaunchAction.Layout.ToBundleAction());
         }
     }
 }

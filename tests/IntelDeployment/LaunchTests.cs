@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Intel.Deployment.Framework;
 using Xunit;
 
-namespace Tests.IntelDeployment
+namespace QuaveLin.Tests.IntelDeployment
 {
     [Collection(TestLog.Name)]
     public class LaunchTests

@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Intel;
 using Xunit;
 
-namespace Tests.IntelDeployment
+namespace QuaveLin.Tests.IntelDeployment
 {
     /// <summary>
     /// Log's sink is process-wide, so the tests that read it run in one collection, one at a time.

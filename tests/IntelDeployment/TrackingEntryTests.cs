@@ -5,7 +5,7 @@ using Microsoft.Deployment.WindowsInstaller;
 using Microsoft.Win32;
 using Xunit;
 
-namespace Tests.IntelDeployment
+namespace QuaveLin.Tests.IntelDeployment
 {
     public class TrackingEntryTests
     {

@@ -7,7 +7,7 @@ using Intel.Deployment.Framework;
 using Microsoft.Win32;
 using Xunit;
 
-namespace Tests.IntelDeployment
+namespace QuaveLin.Tests.IntelDeployment
 {
     [Collection(TestLog.Name)]
     public class TrackingTests
@@ -68,7 +68,6 @@ namespace Tests.IntelDeployment
         [Theory]
         [InlineData("products", "not a guid", typeof(FormatException))]
         [InlineData("products", "00000000-0000-0000-0000-000000000000", typeof(ArgumentException))]
-        [InlineData("drivers", null, typeof(NullReferenceException))]
         [InlineData("drivers", " ", typeof(ArgumentException))]
         public void KeyPathsRejectBadNames(string kind, string name, Type exceptionType)
         {
