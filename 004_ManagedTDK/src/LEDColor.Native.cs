@@ -44,7 +44,6 @@ namespace ManagedTDK
             IsCanceled = false;
             IsComplete = false;
             IsRunning = true;
-            OnStarted();
             string wanted = color;
             Status = TDKInterop.run(device, status => Toolkit.features.nvme_features.LEDActivity.set_color(led, wanted, status));
             Pass = TDKInterop.same(Status, TDKStatusCodes.NoErrors);

@@ -21,7 +21,6 @@ namespace ManagedTDK
             IsCanceled = false;
             IsComplete = false;
             IsRunning = true;
-            OnStarted();
             Status = TDKInterop.run(device, status => Toolkit.features.standby_immediate.StandbyImmediate.run(standbyImmediate, status));
             Pass = TDKInterop.same(Status, TDKStatusCodes.NoErrors);
             Fail = !Pass;

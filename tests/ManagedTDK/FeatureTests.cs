@@ -25,7 +25,7 @@ namespace QuaveLin.Tests.TDK
 
             Assert.Equal(new[] { "disk", "vol" }, devices.Select(d => d.SerialNumber));
             var disk = devices[0];
-            Assert.True(disk.Intel && disk.IsNVMe && disk.HasChildPartitions);
+            Assert.True(disk.Intel && disk.IsNVMe && ((Device)disk).HasChildPartitions);
             Assert.Equal(" ", disk.PartitionLetter);
             Assert.Equal(new[] { "C", "D" }, disk.Members.Select(p => p.PartitionLetter));
             Assert.All(disk.Members, p => Assert.False(p.RAIDMember));

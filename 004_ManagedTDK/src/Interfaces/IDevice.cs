@@ -9,7 +9,6 @@ namespace Interfaces
     {
         List<IDevice> Members { get; set; }
 
-        bool CanID { get; }
         bool RAIDMember { get; }
         bool Intel { get; }
         bool IntelRAIDArray { get; }
@@ -30,9 +29,6 @@ namespace Interfaces
         string TDKMarketingString { get; }
 
         int SubDeviceCount { get; set; }
-        bool SubDeviceSub { get; set; }
-        bool IsPartOfMultiPartition { get; set; }
-        bool HasChildPartitions { get; set; }
 
         /// <summary>
         /// A single space when the device is not a partition.
@@ -42,8 +38,5 @@ namespace Interfaces
         long PartitionSize { get; }
         long PartitionFreeSpace { get; }
         double PartitionSizeGB { get; }
-
-        bool isConnected();
-        void setForceRAIDMember(bool force);
     }
 }

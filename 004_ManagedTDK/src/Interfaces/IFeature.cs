@@ -20,11 +20,6 @@ namespace Interfaces
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        /// <summary>
-        /// Raised when a run starts; nothing needs to subscribe.
-        /// </summary>
-        public event EventHandler Started;
-
         public abstract bool CanEnable { get; }
 
         public bool Pass { get => pass; protected set => set(ref pass, value); }
@@ -50,9 +45,11 @@ namespace Interfaces
 
         public abstract void Dispose();
 
+        /// <summary>
+        /// Called where a run starts; does nothing.
+        /// </summary>
         protected void OnStarted()
         {
-            Started?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -69,7 +66,6 @@ namespace Interfaces
             IsComplete = false;
             Progress = 0;
             IsRunning = true;
-            OnStarted();
             if (worker != null)
                 worker.RunWorkerAsync();
             else
