@@ -36,6 +36,7 @@ namespace ManagedTDK
             return _;
         }
 
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         unsafe bool flag(DeviceFlag flag)
         {
             bool _ = device != null && Toolkit.core.Device.flag(device, flag);
@@ -43,35 +44,187 @@ namespace ManagedTDK
             return _;
         }
 
-        public virtual unsafe bool RAIDMember => forceRAIDMember || partition == null && flag(DeviceFlag.RAIDMember);
-        public virtual bool Intel => flag(DeviceFlag.Intel);
-        public virtual bool IntelRAIDArray => flag(DeviceFlag.IntelRAIDArray);
-        public virtual bool IsNVMe => flag(DeviceFlag.NVMe);
-        public virtual bool SMI => flag(DeviceFlag.SMI);
-        public virtual bool RAID => flag(DeviceFlag.RAID);
-        public virtual bool SecurityFrozen => flag(DeviceFlag.SecurityFrozen);
-        public virtual bool Solidigm => flag(DeviceFlag.Solidigm);
+        public virtual unsafe bool RAIDMember
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return forceRAIDMember || partition == null && flag(DeviceFlag.RAIDMember);
+            }
+        }
 
-        public virtual string DriverDescription => property(DeviceProperty.DriverDescription);
-        public virtual string DriverManufacturer => property(DeviceProperty.DriverManufacturer);
-        public virtual string DriverProvider => property(DeviceProperty.DriverProvider);
-        public virtual string DriverVersion => property(DeviceProperty.DriverVersion);
+        public virtual bool Intel
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return flag(DeviceFlag.Intel);
+            }
+        }
+
+        public virtual bool IntelRAIDArray
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return flag(DeviceFlag.IntelRAIDArray);
+            }
+        }
+
+        public virtual bool IsNVMe
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return flag(DeviceFlag.NVMe);
+            }
+        }
+
+        public virtual bool SMI
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return flag(DeviceFlag.SMI);
+            }
+        }
+
+        public virtual bool RAID
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return flag(DeviceFlag.RAID);
+            }
+        }
+
+        public virtual bool SecurityFrozen
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return flag(DeviceFlag.SecurityFrozen);
+            }
+        }
+
+        public virtual bool Solidigm
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return flag(DeviceFlag.Solidigm);
+            }
+        }
+
+        public virtual string DriverDescription
+        {
+            get
+            {
+                return property(DeviceProperty.DriverDescription);
+            }
+        }
+
+        public virtual string DriverManufacturer
+        {
+            get
+            {
+                return property(DeviceProperty.DriverManufacturer);
+            }
+        }
+
+        public virtual string DriverProvider
+        {
+            get
+            {
+                return property(DeviceProperty.DriverProvider);
+            }
+        }
+
+        public virtual string DriverVersion
+        {
+            get
+            {
+                return property(DeviceProperty.DriverVersion);
+            }
+        }
+
         /// <summary>
         /// Read from the drive on each call, so it follows a firmware update.
         /// </summary>
-        public virtual string Firmware => property(DeviceProperty.Firmware);
-        public virtual string ModelNumber => property(DeviceProperty.ModelNumber);
-        public virtual string ProductProtocol => property(DeviceProperty.ProductProtocol);
-        public virtual string SerialNumber => property(DeviceProperty.SerialNumber);
-        public virtual string TDKMarketingString => property(DeviceProperty.MarketingString);
+        public virtual string Firmware
+        {
+            get
+            {
+                return property(DeviceProperty.Firmware);
+            }
+        }
+
+        public virtual string ModelNumber
+        {
+            get
+            {
+                return property(DeviceProperty.ModelNumber);
+            }
+        }
+
+        public virtual string ProductProtocol
+        {
+            get
+            {
+                return property(DeviceProperty.ProductProtocol);
+            }
+        }
+
+        public virtual string SerialNumber
+        {
+            get
+            {
+                return property(DeviceProperty.SerialNumber);
+            }
+        }
+
+        public virtual string TDKMarketingString
+        {
+            get
+            {
+                return property(DeviceProperty.MarketingString);
+            }
+        }
 
         /// <summary>
         /// A single space when this device is not a partition.
         /// </summary>
-        public virtual unsafe string PartitionLetter => partition == null ? " " : Toolkit.core.Partition.letter(partition);
-        public virtual unsafe string PartitionFileSystem => partition == null ? "" : Toolkit.core.Partition.file_system(partition);
-        public virtual unsafe long PartitionSize => partition == null ? 0 : Toolkit.core.Partition.size(partition);
-        public virtual unsafe long PartitionFreeSpace => partition == null ? 0 : Toolkit.core.Partition.free_space(partition);
+        public virtual unsafe string PartitionLetter
+        {
+            get
+            {
+                return partition == null ? " " : Toolkit.core.Partition.letter(partition);
+            }
+        }
+
+        public virtual unsafe string PartitionFileSystem
+        {
+            get
+            {
+                return partition == null ? "" : Toolkit.core.Partition.file_system(partition);
+            }
+        }
+
+        public virtual unsafe long PartitionSize
+        {
+            get
+            {
+                return partition == null ? 0 : Toolkit.core.Partition.size(partition);
+            }
+        }
+
+        public virtual unsafe long PartitionFreeSpace
+        {
+            get
+            {
+                return partition == null ? 0 : Toolkit.core.Partition.free_space(partition);
+            }
+        }
 
         public override string ToString()
         {

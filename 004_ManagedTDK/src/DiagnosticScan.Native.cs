@@ -36,19 +36,132 @@ namespace ManagedTDK
             }
         }
 
-        public override bool CanEnable => readScanCanEnable || dataIntegrityCanEnable;
+        public override bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return readScanCanEnable || dataIntegrityCanEnable;
+            }
+        }
 
-        public bool ReadScanIsCanceled { get => readScanIsCanceled; private set => set(ref readScanIsCanceled, value); }
-        public bool ReadScanIsComplete { get => readScanIsComplete; private set => set(ref readScanIsComplete, value); }
-        public bool ReadScanIsRunning { get => readScanIsRunning; private set => set(ref readScanIsRunning, value); }
-        public int ReadScanProgress { get => readScanProgress; private set => setProgress(ref readScanProgress, value); }
+        public bool ReadScanIsCanceled
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return readScanIsCanceled;
+            }
 
-        public bool DataIntegrityScanIsCanceled { get => dataIntegrityIsCanceled; private set => set(ref dataIntegrityIsCanceled, value); }
-        public bool DataIntegrityScanIsComplete { get => dataIntegrityIsComplete; private set => set(ref dataIntegrityIsComplete, value); }
-        public bool DataIntegrityScanIsRunning { get => dataIntegrityIsRunning; private set => set(ref dataIntegrityIsRunning, value); }
-        public int DataIntegrityScanProgress { get => dataIntegrityProgress; private set => setProgress(ref dataIntegrityProgress, value); }
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            private set
+            {
+                set(ref readScanIsCanceled, value);
+            }
+        }
 
-        void set(ref bool field, bool value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        public bool ReadScanIsComplete
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return readScanIsComplete;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            private set
+            {
+                set(ref readScanIsComplete, value);
+            }
+        }
+
+        public bool ReadScanIsRunning
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return readScanIsRunning;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            private set
+            {
+                set(ref readScanIsRunning, value);
+            }
+        }
+
+        public int ReadScanProgress
+        {
+            get
+            {
+                return readScanProgress;
+            }
+
+            private set
+            {
+                setProgress(ref readScanProgress, value);
+            }
+        }
+
+        public bool DataIntegrityScanIsCanceled
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return dataIntegrityIsCanceled;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            private set
+            {
+                set(ref dataIntegrityIsCanceled, value);
+            }
+        }
+
+        public bool DataIntegrityScanIsComplete
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return dataIntegrityIsComplete;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            private set
+            {
+                set(ref dataIntegrityIsComplete, value);
+            }
+        }
+
+        public bool DataIntegrityScanIsRunning
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return dataIntegrityIsRunning;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            private set
+            {
+                set(ref dataIntegrityIsRunning, value);
+            }
+        }
+
+        public int DataIntegrityScanProgress
+        {
+            get
+            {
+                return dataIntegrityProgress;
+            }
+
+            private set
+            {
+                setProgress(ref dataIntegrityProgress, value);
+            }
+        }
+
+        void set([MarshalAs(UnmanagedType.U1)] ref bool field, [MarshalAs(UnmanagedType.U1)] bool value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             if (field != value)
             {
@@ -119,7 +232,10 @@ namespace ManagedTDK
                 result = scanResult;
         }
 
-        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => finish(result);
+        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            finish(result);
+        }
 
         unsafe void dispose_cxx_reference()
         {

@@ -26,14 +26,24 @@ namespace ManagedTDK
             Status = check();
         }
 
-        public override unsafe bool CanEnable => firmwareUpdate != null && Toolkit.features.firmware_update.FirmwareUpdate.supported(firmwareUpdate);
+        public override unsafe bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return firmwareUpdate != null && Toolkit.features.firmware_update.FirmwareUpdate.supported(firmwareUpdate);
+            }
+        }
 
         unsafe Status check()
         {
             return TDKInterop.run(device, status => Toolkit.features.firmware_update.FirmwareUpdate.check(firmwareUpdate, status));
         }
 
-        public override void execute() => start(worker, doWork, runWorkerCompleted);
+        public override void execute()
+        {
+            start(worker, doWork, runWorkerCompleted);
+        }
 
         /// <summary>
         /// Only records the request: an update, once started, runs to its end.

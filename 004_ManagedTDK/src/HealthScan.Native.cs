@@ -27,13 +27,35 @@ namespace ManagedTDK
             }
         }
 
-        public override unsafe bool CanEnable => healthMetrics != null && Toolkit.features.health_metrics.HealthMetrics.supported(healthMetrics);
+        public override unsafe bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return healthMetrics != null && Toolkit.features.health_metrics.HealthMetrics.supported(healthMetrics);
+            }
+        }
 
-        public override int Health => health;
+        public override int Health
+        {
+            get
+            {
+                return health;
+            }
+        }
 
-        public override int Life => life;
+        public override int Life
+        {
+            get
+            {
+                return life;
+            }
+        }
 
-        public override void execute() => start(worker, doWork, runWorkerCompleted);
+        public override void execute()
+        {
+            start(worker, doWork, runWorkerCompleted);
+        }
 
         unsafe void doWork(object sender, DoWorkEventArgs e)
         {

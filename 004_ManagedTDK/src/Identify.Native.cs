@@ -25,17 +25,36 @@ namespace ManagedTDK
             }
         }
 
-        public override unsafe bool CanEnable => identify != null && Toolkit.features.identify.Identify.supported(identify);
+        public override unsafe bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return identify != null && Toolkit.features.identify.Identify.supported(identify);
+            }
+        }
 
         /// <summary>
         /// The identify page of the last run, decoded.
         /// </summary>
-        public override List<DeviceInformationItem> IdentifyItems => identifyItems;
+        public override List<DeviceInformationItem> IdentifyItems
+        {
+            get
+            {
+                return identifyItems;
+            }
+        }
 
         /// <summary>
         /// The namespace page of the last run, decoded; empty for a drive other than NVMe.
         /// </summary>
-        public override List<DeviceInformationItem> NamespaceIdItems => namespaceIdItems;
+        public override List<DeviceInformationItem> NamespaceIdItems
+        {
+            get
+            {
+                return namespaceIdItems;
+            }
+        }
 
         /// <summary>
         /// Reads the identify page into data (allocated by the first run), and for NVMe the

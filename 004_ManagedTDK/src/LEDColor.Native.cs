@@ -15,14 +15,25 @@ namespace ManagedTDK
             color = Toolkit.features.nvme_features.LEDActivity.get_color(led);
         }
 
-        public override unsafe bool CanEnable => led != null && Toolkit.features.nvme_features.LEDActivity.supported(led);
+        public override unsafe bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return led != null && Toolkit.features.nvme_features.LEDActivity.supported(led);
+            }
+        }
 
         /// <summary>
         /// One of Off, Blue, Green, Red, White.
         /// </summary>
         public override string Color
         {
-            get => color;
+            get
+            {
+                return color;
+            }
+
             set
             {
                 if (color != value)

@@ -20,12 +20,22 @@ namespace ManagedTDK
             }
         }
 
-        public override unsafe bool CanEnable => forceFlush != null && Toolkit.features.force_flush.ForceFlush.supported(forceFlush);
+        public override unsafe bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return forceFlush != null && Toolkit.features.force_flush.ForceFlush.supported(forceFlush);
+            }
+        }
 
         /// <summary>
         /// Flushes the drive's write cache to the media.
         /// </summary>
-        public override void execute() => start(worker, doWork, runWorkerCompleted);
+        public override void execute()
+        {
+            start(worker, doWork, runWorkerCompleted);
+        }
 
         /// <summary>
         /// Only records the request: a flush is one command.

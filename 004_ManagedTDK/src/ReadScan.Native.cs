@@ -26,11 +26,24 @@ namespace ManagedTDK
             }
         }
 
-        public override unsafe bool CanEnable => readScan != null && Toolkit.features.health_scan.ReadScan.supported(readScan);
+        public override unsafe bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return readScan != null && Toolkit.features.health_scan.ReadScan.supported(readScan);
+            }
+        }
 
         public override bool FastScan
         {
-            get => fastScan;
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return fastScan;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             set
             {
                 if (fastScan != value)
@@ -41,7 +54,10 @@ namespace ManagedTDK
             }
         }
 
-        public override void execute() => start(worker, doWork, runWorkerCompleted);
+        public override void execute()
+        {
+            start(worker, doWork, runWorkerCompleted);
+        }
 
         /// <summary>
         /// The scan sees the request at its next block and ends with Canceled.
@@ -65,7 +81,10 @@ namespace ManagedTDK
             }
         }
 
-        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => finish(result);
+        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            finish(result);
+        }
 
         unsafe void dispose_cxx_reference()
         {

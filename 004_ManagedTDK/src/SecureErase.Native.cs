@@ -22,13 +22,23 @@ namespace ManagedTDK
             }
         }
 
-        public override unsafe bool CanEnable => deleteFeature != null && Toolkit.features.format.Delete.supported(deleteFeature);
+        public override unsafe bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return deleteFeature != null && Toolkit.features.format.Delete.supported(deleteFeature);
+            }
+        }
 
         /// <summary>
         /// The toolkit refuses a drive whose security is frozen (SecurityFrozen) or that holds
         /// partitions (HasPartition).
         /// </summary>
-        public override void execute() => start(worker, doWork, runWorkerCompleted);
+        public override void execute()
+        {
+            start(worker, doWork, runWorkerCompleted);
+        }
 
         public override void cancel()
         {
@@ -49,7 +59,10 @@ namespace ManagedTDK
             }
         }
 
-        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => finish(result);
+        void runWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            finish(result);
+        }
 
         unsafe void dispose_cxx_reference()
         {

@@ -24,12 +24,25 @@ namespace ManagedTDK
             }
         }
 
-        public override unsafe bool CanEnable => smart != null && Toolkit.features.smart.SMART.supported(smart);
+        public override unsafe bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return smart != null && Toolkit.features.smart.SMART.supported(smart);
+            }
+        }
 
         /// <summary>
         /// The attributes of the last run; ATA attributes carry their threshold.
         /// </summary>
-        public override List<SmartInformationItem> SmartInformationItems => smartInformationItems;
+        public override List<SmartInformationItem> SmartInformationItems
+        {
+            get
+            {
+                return smartInformationItems;
+            }
+        }
 
         unsafe void doWork(object sender, DoWorkEventArgs e)
         {

@@ -9,7 +9,14 @@ namespace ManagedTDK
             Toolkit.features.standby_immediate.StandbyImmediate.init(standbyImmediate, device.getDevice());
         }
 
-        public override unsafe bool CanEnable => standbyImmediate != null && Toolkit.features.standby_immediate.StandbyImmediate.supported(standbyImmediate);
+        public override unsafe bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return standbyImmediate != null && Toolkit.features.standby_immediate.StandbyImmediate.supported(standbyImmediate);
+            }
+        }
 
         /// <summary>
         /// Puts the drive in standby at once, on the calling thread.

@@ -10,7 +10,7 @@ namespace ManagedTDK
     /// </summary>
     internal unsafe delegate void ProgressDelegate(void* callingClass, byte progress);
 
-    [return: MarshalAs(UnmanagedType.U1)]
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal unsafe delegate bool IsCanceledDelegate(void* callingClass);
 
     /// <summary>
@@ -137,6 +137,7 @@ namespace ManagedTDK
         /// <summary>
         /// Statuses are the same when category and code are.
         /// </summary>
+        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         public static bool same(Interfaces.IStatus a, Interfaces.IStatus b)
         {
             return a.Category == b.Category && a.Code == b.Code;

@@ -7,7 +7,14 @@ namespace Interfaces
         /// <summary>
         /// True reads a sample of the drive, false all of it.
         /// </summary>
-        public abstract bool FastScan { get; set; }
+        public abstract bool FastScan
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            set;
+        }
     }
 
     public abstract class IDiagnosticScan : IFeature

@@ -9,14 +9,53 @@ namespace Interfaces
     {
         List<IDevice> Members { get; set; }
 
-        bool RAIDMember { get; }
-        bool Intel { get; }
-        bool IntelRAIDArray { get; }
-        bool IsNVMe { get; }
-        bool SMI { get; }
-        bool RAID { get; }
-        bool SecurityFrozen { get; }
-        bool Solidigm { get; }
+        bool RAIDMember
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool Intel
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool IntelRAIDArray
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool IsNVMe
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool SMI
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool RAID
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool SecurityFrozen
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool Solidigm
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
 
         string DriverDescription { get; }
         string DriverManufacturer { get; }

@@ -20,24 +20,115 @@ namespace Interfaces
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public abstract bool CanEnable { get; }
+        public abstract bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
 
-        public bool Pass { get => pass; protected set => set(ref pass, value); }
+        public bool Pass
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return pass;
+            }
 
-        public bool Fail { get => fail; protected set => set(ref fail, value); }
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            protected set
+            {
+                set(ref pass, value);
+            }
+        }
 
-        public bool IsRunning { get => isRunning; protected set => set(ref isRunning, value); }
+        public bool Fail
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return fail;
+            }
 
-        public bool IsComplete { get => isComplete; protected set => set(ref isComplete, value); }
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            protected set
+            {
+                set(ref fail, value);
+            }
+        }
 
-        public bool IsCanceled { get => isCanceled; protected set => set(ref isCanceled, value); }
+        public bool IsRunning
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return isRunning;
+            }
 
-        public int Progress { get => progress; set => set(ref progress, value); }
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            protected set
+            {
+                set(ref isRunning, value);
+            }
+        }
+
+        public bool IsComplete
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return isComplete;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            protected set
+            {
+                set(ref isComplete, value);
+            }
+        }
+
+        public bool IsCanceled
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return isCanceled;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            protected set
+            {
+                set(ref isCanceled, value);
+            }
+        }
+
+        public int Progress
+        {
+            get
+            {
+                return progress;
+            }
+
+            set
+            {
+                set(ref progress, value);
+            }
+        }
 
         /// <summary>
         /// Never null: NotRun until the first run ends.
         /// </summary>
-        public IStatus Status { get => status; protected set => set(ref status, value); }
+        public IStatus Status
+        {
+            get
+            {
+                return status;
+            }
+
+            protected set
+            {
+                set(ref status, value);
+            }
+        }
 
         public abstract void execute();
 
