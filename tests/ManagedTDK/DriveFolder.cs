@@ -6,7 +6,7 @@ using Interfaces;
 using ManagedTDK;
 using Xunit;
 
-namespace QuaveLin.Tests.TDK
+namespace QuaveLin.Tests.ManagedTDK
 {
     /// <summary>
     /// Tests that point TOOLKIT_DRIVES at their own folder run one at a time.

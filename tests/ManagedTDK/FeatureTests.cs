@@ -5,7 +5,7 @@ using Interfaces;
 using ManagedTDK;
 using Xunit;
 
-namespace QuaveLin.Tests.TDK
+namespace QuaveLin.Tests.ManagedTDK
 {
     [Collection("Drives")]
     public class FeatureTests
@@ -281,7 +281,7 @@ namespace QuaveLin.Tests.TDK
 
             Assert.Equal("Feature: Canceled", canceled.Message);
             Assert.NotEqual(FeatureStatusCodes.HasPartition.Category, TDKStatusCodes.HasPartition.Category);
-            using var fresh = new ManagedTDK.Status();
+            using var fresh = new global::ManagedTDK.Status();
             Assert.True(Same(TDKStatusCodes.NoErrors, fresh));
             var all = new[] { typeof(FeatureStatusCodes), typeof(TDKStatusCodes), typeof(DriverStatusCodes), typeof(SSDStatusCodes), typeof(OSStatusCodes) }
                 .SelectMany(t => t.GetFields()).Select(f => (IStatus)f.GetValue(null)).ToList();

@@ -5,7 +5,7 @@ using Interfaces;
 using ManagedTDK;
 using Xunit;
 
-namespace QuaveLin.Tests.TDK
+namespace QuaveLin.Tests.ManagedTDK
 {
     [Collection("Drives")]
     public class RuleTests
