@@ -9,7 +9,14 @@ namespace ManagedTDK
             Toolkit.features.standby_immediate.StandbyImmediate.init(standbyImmediate, device.getDevice());
         }
 
-        public override unsafe bool CanEnable => standbyImmediate != null && Toolkit.features.standby_immediate.StandbyImmediate.supported(standbyImmediate);
+        public override unsafe bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return standbyImmediate != null && Toolkit.features.standby_immediate.StandbyImmediate.supported(standbyImmediate);
+            }
+        }
 
         /// <summary>
         /// Puts the drive in standby at once, on the calling thread.
@@ -21,7 +28,6 @@ namespace ManagedTDK
             IsCanceled = false;
             IsComplete = false;
             IsRunning = true;
-            OnStarted();
             Status = TDKInterop.run(device, status => Toolkit.features.standby_immediate.StandbyImmediate.run(standbyImmediate, status));
             Pass = TDKInterop.same(Status, TDKStatusCodes.NoErrors);
             Fail = !Pass;

@@ -9,15 +9,53 @@ namespace Interfaces
     {
         List<IDevice> Members { get; set; }
 
-        bool CanID { get; }
-        bool RAIDMember { get; }
-        bool Intel { get; }
-        bool IntelRAIDArray { get; }
-        bool IsNVMe { get; }
-        bool SMI { get; }
-        bool RAID { get; }
-        bool SecurityFrozen { get; }
-        bool Solidigm { get; }
+        bool RAIDMember
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool Intel
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool IntelRAIDArray
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool IsNVMe
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool SMI
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool RAID
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool SecurityFrozen
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
+
+        bool Solidigm
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
 
         string DriverDescription { get; }
         string DriverManufacturer { get; }
@@ -30,9 +68,6 @@ namespace Interfaces
         string TDKMarketingString { get; }
 
         int SubDeviceCount { get; set; }
-        bool SubDeviceSub { get; set; }
-        bool IsPartOfMultiPartition { get; set; }
-        bool HasChildPartitions { get; set; }
 
         /// <summary>
         /// A single space when the device is not a partition.
@@ -42,8 +77,5 @@ namespace Interfaces
         long PartitionSize { get; }
         long PartitionFreeSpace { get; }
         double PartitionSizeGB { get; }
-
-        bool isConnected();
-        void setForceRAIDMember(bool force);
     }
 }

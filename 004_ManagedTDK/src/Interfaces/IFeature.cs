@@ -20,29 +20,115 @@ namespace Interfaces
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        /// <summary>
-        /// Raised when a run starts; nothing needs to subscribe.
-        /// </summary>
-        public event EventHandler Started;
+        public abstract bool CanEnable
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get;
+        }
 
-        public abstract bool CanEnable { get; }
+        public bool Pass
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return pass;
+            }
 
-        public bool Pass { get => pass; protected set => set(ref pass, value); }
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            protected set
+            {
+                set(ref pass, value);
+            }
+        }
 
-        public bool Fail { get => fail; protected set => set(ref fail, value); }
+        public bool Fail
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return fail;
+            }
 
-        public bool IsRunning { get => isRunning; protected set => set(ref isRunning, value); }
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            protected set
+            {
+                set(ref fail, value);
+            }
+        }
 
-        public bool IsComplete { get => isComplete; protected set => set(ref isComplete, value); }
+        public bool IsRunning
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return isRunning;
+            }
 
-        public bool IsCanceled { get => isCanceled; protected set => set(ref isCanceled, value); }
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            protected set
+            {
+                set(ref isRunning, value);
+            }
+        }
 
-        public int Progress { get => progress; set => set(ref progress, value); }
+        public bool IsComplete
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return isComplete;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            protected set
+            {
+                set(ref isComplete, value);
+            }
+        }
+
+        public bool IsCanceled
+        {
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            get
+            {
+                return isCanceled;
+            }
+
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+            protected set
+            {
+                set(ref isCanceled, value);
+            }
+        }
+
+        public int Progress
+        {
+            get
+            {
+                return progress;
+            }
+
+            set
+            {
+                set(ref progress, value);
+            }
+        }
 
         /// <summary>
         /// Never null: NotRun until the first run ends.
         /// </summary>
-        public IStatus Status { get => status; protected set => set(ref status, value); }
+        public IStatus Status
+        {
+            get
+            {
+                return status;
+            }
+
+            protected set
+            {
+                set(ref status, value);
+            }
+        }
 
         public abstract void execute();
 
@@ -50,9 +136,11 @@ namespace Interfaces
 
         public abstract void Dispose();
 
+        /// <summary>
+        /// Called where a run starts; does nothing.
+        /// </summary>
         protected void OnStarted()
         {
-            Started?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -69,7 +157,6 @@ namespace Interfaces
             IsComplete = false;
             Progress = 0;
             IsRunning = true;
-            OnStarted();
             if (worker != null)
                 worker.RunWorkerAsync();
             else
