@@ -9,6 +9,8 @@ public interface ISummary : IFeature
 
     bool IsRunning { get; }
 
+    bool CanEnable { get; }
+
     int Life { get; }
 
     ILEDColor LEDColor { get; }

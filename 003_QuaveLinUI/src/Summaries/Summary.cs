@@ -93,6 +93,14 @@ namespace QuaveLin.UI.Summaries
         }
 
         /// <summary>
+        /// Gets whether the health scan that <see cref="Update"/> runs can start now.
+        /// </summary>
+        public bool CanEnable
+        {
+            get { return healthScan.CanEnable; }
+        }
+
+        /// <summary>
         /// Gets whether the feature is supported.
         /// </summary>
         public bool IsSupported
