@@ -121,7 +121,7 @@ namespace QuaveLin.UI.Features
     {
       ViewModels.Clear();
       Selected = default;
-      foreach (var device in devices)
+      foreach (var device in devices.ToList())
       {
         await AddDevice(device);
       }
