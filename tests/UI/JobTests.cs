@@ -64,13 +64,13 @@ namespace QuaveLin.Tests.UI
             Assert.Equal(new[] { "VOL", "SA1" }, devices.Select(d => d.SerialNumber));
             Assert.Same(devices[0], devices.Selected);
             Assert.False(devices.IsScanning);
-            var volume = devices[0];
+            var volume = (Device)devices[0];
             Assert.True(volume.Intel && volume.IsVolume && volume.HasSubDevices);
             // Intel members are listed first.
             Assert.Equal(new[] { "M2", "M1" }, volume.Members.Select(m => m.SerialNumber));
             Assert.True(volume.Members.All(m => m.IsRAIDMember));
             Assert.Equal("F:\\", volume.Partitions.Single().Letter);
-            Assert.Equal(4096, volume.Partitions.Single().UsedSpace);
+            Assert.Equal(4096, ((Partition)volume.Partitions.Single()).UsedSpace);
             Assert.Equal(new[] { typeof(Summary), typeof(FirmwareUpdate), typeof(DiagnosticScan), typeof(SecureErase), typeof(PerformanceBooster), typeof(Identify), typeof(Smart) },
                 devices[1].Features.Select(f => f.GetType()));
         }

@@ -16,8 +16,6 @@ namespace QuaveLin.UI.Devices
 
         ICollection<IPartition> Partitions { get; }
 
-        string DriverDescription { get; }
-
         string DriverManufacturer { get; }
 
         string DriverProvider { get; }
@@ -26,34 +24,20 @@ namespace QuaveLin.UI.Devices
 
         string Firmware { get; }
 
-        bool HasSubDevices { get; }
-
         bool Intel { get; }
-
-        bool IsNVMe { get; }
 
         bool IsRAIDMember { get; }
 
         bool IsSMI { get; }
 
-        bool IsVolume { get; }
-
         Interfaces.IDevice LegacyDevice { get; }
 
         string ModelNumber { get; }
-
-        string ProductProtocol { get; }
 
         string SerialNumber { get; }
 
         string TDKMarketingString { get; }
 
-        bool SecurityFrozen { get; }
-
-        bool Solidigm { get; }
-
         bool IsRunning { get; }
-
-        IFeature SelectedFeature { get; set; }
     }
 }

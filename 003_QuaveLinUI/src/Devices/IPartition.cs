@@ -6,14 +6,8 @@ namespace QuaveLin.UI.Devices
 
         long FreeSpace { get; }
 
-        Interfaces.IDevice LegacyDevice { get; }
-
         string Letter { get; }
 
         long Size { get; }
-
-        double SizeGB { get; }
-
-        long UsedSpace { get; }
     }
 }
