@@ -91,12 +91,9 @@ namespace MaterialDesignThemes.Wpf
         /// </summary>
         public static Task<object> Show(object content, object dialogIdentifier)
         {
-            var hosts = LoadedInstances.Where(h => Equals(h.Identifier, dialogIdentifier)).ToList();
-            if (hosts.Count == 0)
+            var host = LoadedInstances.FirstOrDefault(h => Equals(h.Identifier, dialogIdentifier));
+            if (host == null)
                 throw new InvalidOperationException($"No loaded DialogHost has the Identifier '{dialogIdentifier}'.");
-            if (hosts.Count > 1)
-                throw new InvalidOperationException($"More than one loaded DialogHost has the Identifier '{dialogIdentifier}'.");
-            var host = hosts[0];
             if (host.IsOpen)
                 throw new InvalidOperationException("The DialogHost is already open.");
             host.dialogResult = new TaskCompletionSource<object>();

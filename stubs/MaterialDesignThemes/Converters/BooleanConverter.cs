@@ -1,6 +1,5 @@
 // Stands in for MaterialDesignThemes' MaterialDesignThemes.Wpf.Converters.BooleanConverter<T> (the package is not served by the registry).
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Data;
 
@@ -17,9 +16,9 @@ namespace MaterialDesignThemes.Wpf.Converters
             FalseValue = falseValue;
         }
 
-        public T TrueValue { get; set; }
+        public T TrueValue { get; }
 
-        public T FalseValue { get; set; }
+        public T FalseValue { get; }
 
         public virtual object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -28,7 +27,7 @@ namespace MaterialDesignThemes.Wpf.Converters
 
         public virtual object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value is T tValue && EqualityComparer<T>.Default.Equals(tValue, TrueValue);
+            throw new NotSupportedException();
         }
     }
 }
