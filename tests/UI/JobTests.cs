@@ -52,7 +52,7 @@ namespace QuaveLin.Tests.UI
         static string DriveFile(Harness h) => File.ReadAllText(Path.Combine(h.Folder, "nv.drive"));
 
         [Fact]
-        public async Task Scan_lists_drives_with_features_members_and_partitions()
+        public async Task ScanListsDrivesWithFeaturesMembersAndPartitions()
         {
             using var h = new Harness();
             h.Drive("a", 4096, "model=Volume_0", "serial=VOL", "raid=true", "intelraid=true", "partition=F;NTFS;8192;4096;0;4096");
@@ -76,7 +76,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task Scan_without_drives_selects_nothing_and_ends()
+        public async Task ScanWithoutDrivesSelectsNothingAndEnds()
         {
             using var h = new Harness();
             var devices = await h.Scan();
@@ -89,7 +89,7 @@ namespace QuaveLin.Tests.UI
         [InlineData("intel=false", "smi=false", "Disabled", "Hidden")]
         [InlineData("intel=true", "smi=false", "Enabled", "Hidden")]
         [InlineData("intel=true", "smi=true", "Enabled", "Enabled")]
-        public async Task Menu_states_follow_the_drives(string intel, string smi, string intelOnly, string booster)
+        public async Task MenuStatesFollowTheDrives(string intel, string smi, string intelOnly, string booster)
         {
             using var h = await With("model=X", "serial=X1", intel, smi);
             var items = IMASFeatures.Categories.SelectMany(c => c.SupportedFeatures).Select(f => new FeatureMenuItem(f)).ToList();
@@ -102,7 +102,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task Summary_shows_health_life_temperature_and_changes_the_led()
+        public async Task SummaryShowsHealthLifeTemperatureAndChangesTheLed()
         {
             using var h = await With();
             var vm = await Page<SummaryContainerViewModel, ISummary, SummaryViewModel>(h);
@@ -123,7 +123,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task Firmware_update_runs_only_when_the_prompt_is_accepted()
+        public async Task FirmwareUpdateRunsOnlyWhenThePromptIsAccepted()
         {
             using var h = await With();
             var vm = await Page<FirmwareUpdateContainerViewModel, IFirmwareUpdate, FirmwareUpdateViewModel>(h);
@@ -140,7 +140,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task Diagnostic_scan_runs_and_cancel_stops_the_remaining_scans()
+        public async Task DiagnosticScanRunsAndCancelStopsTheRemainingScans()
         {
             using var h = await With();
             var vm = await Page<DiagnosticScanContainerViewModel, IDiagnosticScan, DiagnosticScanViewModel>(h);
@@ -161,7 +161,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task Secure_erase_and_performance_booster_run_behind_their_prompts()
+        public async Task SecureEraseAndPerformanceBoosterRunBehindTheirPrompts()
         {
             using var h = await With("model=INTEL SMI", "serial=SM1", "intel=true", "smi=true", "cache.dirty=4096");
             var erase = await Page<SecureEraseContainerViewModel, ISecureErase, SecureEraseViewModel>(h);
@@ -181,7 +181,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task Identify_shows_the_drive_fields()
+        public async Task IdentifyShowsTheDriveFields()
         {
             using var h = await With();
             var vm = await Page<IdentifyContainerViewModel, IIdentify, IdentifyViewModel>(h);
@@ -193,7 +193,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task Smart_lists_attributes_and_exports_through_the_tool()
+        public async Task SmartListsAttributesAndExportsThroughTheTool()
         {
             using var h = await With();
             var vm = await Page<SmartContainerViewModel, ISmart, SmartViewModel>(h);
@@ -214,7 +214,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task Only_one_run_per_device_at_a_time()
+        public async Task OnlyOneRunPerDeviceAtATime()
         {
             using var h = await With();
             var device = h.Resolve<IDeviceList>()[0];
@@ -229,7 +229,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public void Celsius_setting_is_saved()
+        public void CelsiusSettingIsSaved()
         {
             var settings = Harness.NewAppSettings();
             var stored = typeof(SummaryViewModel).Assembly.GetType("QuaveLin.UI.Properties.Settings").GetProperty("Default").GetValue(null) as System.Configuration.ApplicationSettingsBase;

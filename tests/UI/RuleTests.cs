@@ -18,7 +18,7 @@ namespace QuaveLin.Tests.UI
     public class RuleTests
     {
         [Fact]
-        public async Task Feature_pages_list_intel_drives_first_skip_others_where_intel_only_and_follow_rescans_while_loaded()
+        public async Task FeaturePagesListIntelDrivesFirstSkipOthersWhereIntelOnlyAndFollowRescansWhileLoaded()
         {
             using var h = new Harness();
             h.Drive("a", 4096, "model=OTHER", "serial=O1");
@@ -43,7 +43,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task A_scan_asked_for_while_scanning_is_not_started_again()
+        public async Task AScanAskedForWhileScanningIsNotStartedAgain()
         {
             using var h = new Harness();
             h.Drive("a", 4096, "model=OTHER", "serial=O1");
@@ -53,7 +53,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task Diagnostic_scan_of_a_drive_it_cannot_read_does_not_run_and_counts_as_passed()
+        public async Task DiagnosticScanOfADriveItCannotReadDoesNotRunAndCountsAsPassed()
         {
             using var h = new Harness();
             System.IO.File.WriteAllLines(System.IO.Path.Combine(h.Folder, "x.drive"), new[] { "model=NO DATA", "serial=X1", "intel=true" });
@@ -68,7 +68,7 @@ namespace QuaveLin.Tests.UI
         [InlineData("nvme=true", "40", true, true)]
         [InlineData("nvme=false", "40", false, true)]
         [InlineData("nvme=false", "90", false, false)]
-        public async Task Smart_attribute_has_a_threshold_only_on_ata_and_fails_only_when_marked(string nvme, string temperature, bool noThreshold, bool pass)
+        public async Task SmartAttributeHasAThresholdOnlyOnAtaAndFailsOnlyWhenMarked(string nvme, string temperature, bool noThreshold, bool pass)
         {
             using var h = new Harness();
             h.Drive("a", 4096, "model=M", "serial=S1", nvme, "smart.temperature=" + temperature);
@@ -82,7 +82,7 @@ namespace QuaveLin.Tests.UI
         [Theory]
         [InlineData("driver.provider=Intel", "Intel")]
         [InlineData("driver.provider= ", "Maker")]
-        public async Task Summary_names_the_driver_maker_when_no_provider_is_given(string provider, string shown)
+        public async Task SummaryNamesTheDriverMakerWhenNoProviderIsGiven(string provider, string shown)
         {
             using var h = new Harness();
             h.Drive("a", 4096, "model=M", "serial=S1", "driver.manufacturer=Maker", provider);
@@ -93,7 +93,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task Summary_reads_no_temperature_from_a_drive_of_another_maker()
+        public async Task SummaryReadsNoTemperatureFromADriveOfAnotherMaker()
         {
             using var h = new Harness();
             h.Drive("a", 4096, "model=M", "serial=S1", "smart.temperature=40", "smart.percent_used=40");
@@ -107,7 +107,7 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
-        public async Task Identify_that_fails_shows_the_prompt()
+        public async Task IdentifyThatFailsShowsThePrompt()
         {
             using var h = new Harness();
             h.Drive("a", 4096, "model=Volume_0", "serial=V1", "raid=true", "intelraid=true");
