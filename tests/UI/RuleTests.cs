@@ -43,6 +43,21 @@ namespace QuaveLin.Tests.UI
         }
 
         [Fact]
+        public async Task ARescanWhileAPageIsLoadingLetsTheLoadEnd()
+        {
+            using var h = new Harness();
+            h.Drive("a", 4096, "model=INTEL", "serial=I1", "intel=true");
+            h.Drive("b", 4096, "model=OTHER", "serial=O1");
+            var devices = await h.Scan();
+
+            var smart = h.Resolve<SmartContainerViewModel>();
+            var load = smart.LoadCommand.ExecuteAsync();
+            await devices.Scan();
+            await load;
+            await Harness.Until(() => smart.ViewModels.Count == 2);
+        }
+
+        [Fact]
         public async Task AScanAskedForWhileScanningIsNotStartedAgain()
         {
             using var h = new Harness();
