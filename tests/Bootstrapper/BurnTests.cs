@@ -8,6 +8,10 @@ using System.Xml.Linq;
 
 using Xunit;
 
+// Tests set process environment variables (drive folder, registry store, PATH), and Mono reads the
+// environment for a child process unguarded: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace QuaveLin.Tests.Bootstrapper
 {
     /// <summary>

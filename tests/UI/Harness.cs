@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using Microsoft.Extensions.Logging;
@@ -96,6 +98,48 @@ namespace QuaveLin.Tests.UI
                 device.Dispose();
             Environment.SetEnvironmentVariable(DrivesVariable, null);
             try { Directory.Delete(Folder, true); } catch (IOException) { }
+        }
+
+        /// <summary>
+        /// Runs the test on one thread that takes every continuation in turn, as the program's
+        /// dispatcher does; without it the device list's event handlers would run side by side.
+        /// </summary>
+        public static void OnUIThread(Func<Task> test)
+        {
+            var previous = SynchronizationContext.Current;
+            var thread = new UIThread();
+            SynchronizationContext.SetSynchronizationContext(thread);
+            try
+            {
+                var run = test();
+                run.ContinueWith(_ => thread.End(), TaskScheduler.Default);
+                foreach (var (callback, state) in thread.Queue.GetConsumingEnumerable())
+                    callback(state);
+                run.GetAwaiter().GetResult();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        sealed class UIThread : SynchronizationContext
+        {
+            public readonly BlockingCollection<(SendOrPostCallback, object)> Queue = new BlockingCollection<(SendOrPostCallback, object)>();
+
+            // What is posted after the test has ended is dropped, as it is when a window closes.
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                lock (Queue)
+                    if (!Queue.IsAddingCompleted)
+                        Queue.Add((d, state));
+            }
+
+            public void End()
+            {
+                lock (Queue)
+                    Queue.CompleteAdding();
+            }
         }
 
         public static async Task Until(Func<bool> condition, int seconds = 20)

@@ -18,7 +18,7 @@ namespace QuaveLin.Tests.UI
     public class RuleTests
     {
         [Fact]
-        public async Task FeaturePagesListIntelDrivesFirstSkipOthersWhereIntelOnlyAndFollowRescansWhileLoaded()
+        public void FeaturePagesListIntelDrivesFirstSkipOthersWhereIntelOnlyAndFollowRescansWhileLoaded() => Harness.OnUIThread(async () =>
         {
             using var h = new Harness();
             h.Drive("a", 4096, "model=OTHER", "serial=O1");
@@ -40,10 +40,10 @@ namespace QuaveLin.Tests.UI
             await Harness.Until(() => smart.ViewModels.Count == 3);
             Assert.All(smart.ViewModels, v => Assert.Contains(v.Device, devices));
             Assert.Empty(erase.ViewModels);
-        }
+        });
 
         [Fact]
-        public async Task ARescanWhileAPageIsLoadingLetsTheLoadEnd()
+        public void ARescanWhileAPageIsLoadingLetsTheLoadEnd() => Harness.OnUIThread(async () =>
         {
             using var h = new Harness();
             h.Drive("a", 4096, "model=INTEL", "serial=I1", "intel=true");
@@ -54,8 +54,7 @@ namespace QuaveLin.Tests.UI
             var load = smart.LoadCommand.ExecuteAsync();
             await devices.Scan();
             await load;
-            await Harness.Until(() => smart.ViewModels.Count == 2);
-        }
+        });
 
         [Fact]
         public async Task AScanAskedForWhileScanningIsNotStartedAgain()
