@@ -219,13 +219,15 @@ namespace QuaveLin.Tests.UI
             using var h = await With();
             var device = h.Resolve<IDeviceList>()[0];
             var smart = device.Features.OfType<ISmart>().Single();
+            var summary = device.Features.OfType<ISummary>().Single();
             var scan = device.Features.OfType<IDiagnosticScan>().Single();
-            Assert.True(smart.CanEnable);
-            bool? smartCouldRun = null;
-            scan.Scans[0].PropertyChanged += (s, e) => { if (e.PropertyName == "Progress" && smartCouldRun == null) smartCouldRun = smart.CanEnable; };
+            Assert.True(smart.CanEnable && summary.CanEnable);
+            bool? smartCouldRun = null, summaryCouldRun = null;
+            scan.Scans[0].PropertyChanged += (s, e) => { if (e.PropertyName == "Progress" && smartCouldRun == null) (smartCouldRun, summaryCouldRun) = (smart.CanEnable, summary.CanEnable); };
             await scan.Run();
             Assert.False(smartCouldRun);
-            Assert.True(smart.CanEnable);
+            Assert.False(summaryCouldRun);
+            Assert.True(smart.CanEnable && summary.CanEnable);
         }
 
         [Fact]
