@@ -707,8 +707,9 @@ namespace Bootstrapper.Core
 			{
 				case Restart.Never:
 				case Restart.Automatic:
-					// With full display the user decides restarts, so Never and Automatic are only
-					// logged.
+				case Restart.Always:
+					// With full display the user decides restarts, so Never, Automatic and Always are
+					// only logged.
 					if (this.Display == Display.Full)
 					{
 						Log.WriteLine("Display is interactive, ignore restart value: " + this.Restart.ToString());

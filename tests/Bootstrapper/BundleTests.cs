@@ -194,6 +194,7 @@ namespace QuaveLin.Tests.Bootstrapper
         [Theory]
         [InlineData(Display.Passive, Restart.Automatic, ApplyRestart.None, false, 0, "NextPage", Result.None)]
         [InlineData(Display.None, Restart.Automatic, ApplyRestart.None, true, 0, "Exit 1641", Result.Restart)]
+        [InlineData(Display.None, Restart.Always, ApplyRestart.RestartRequired, false, 0, "Exit 1641", Result.Restart)]
         [InlineData(Display.Full, Restart.Prompt, ApplyRestart.None, true, 0, "DisplayRestart", Result.None)]
         public void ApplyCompleteSetsExitCodeAndRestart(Display display, Restart restart, ApplyRestart applyRestart, bool customActionRestart, int status, string expected, Result shutdown)
         {
@@ -232,7 +233,7 @@ namespace QuaveLin.Tests.Bootstrapper
         [InlineData("", LaunchAction.Uninstall, Display.None, Restart.Never, true, RelationType.None, 1639)]
         [InlineData("", LaunchAction.Install, Display.Passive, Restart.Never, true, RelationType.None, 1639)]
         [InlineData("", LaunchAction.Install, Display.None, Restart.Prompt, false, RelationType.None, 1639)]
-        [InlineData("", LaunchAction.Install, Display.Full, Restart.Always, false, RelationType.None, 1639)]
+        [InlineData("", LaunchAction.Install, Display.Full, Restart.Always, false, RelationType.None, 0)]
         [InlineData("", LaunchAction.Uninstall, Display.None, Restart.Never, true, RelationType.Upgrade, 0)]
         [InlineData("-about -lcid 409 Name=Value", LaunchAction.Install, Display.Full, Restart.Prompt, true, RelationType.None, 0)]
         [InlineData("-extract_inf \"/tmp/x y\" -forcedowngrade", LaunchAction.Install, Display.None, Restart.Never, false, RelationType.None, 0)]
