@@ -24,6 +24,28 @@ namespace QuaveLin.Tests.IntelDeployment
         }
 
         [Fact]
+        public void EqualDriverEntriesHashAlikeAndUnequalOnesAreUnequalBothWays()
+        {
+            Guid a = Guid.NewGuid(), b = Guid.NewGuid();
+            var secure = Driver(RegistryView.Registry32, @"Software\Intel\SDF\Drivers\A", @"C:\Drivers\a.inf");
+            var otherComponent = Driver(RegistryView.Registry32, @"Software\Intel\SDF\Drivers\A", @"C:\Drivers\a.inf");
+            otherComponent.ComponentGuid = Guid.NewGuid();
+            var iif = Driver(RegistryView.Registry32, @"\Software\Intel\IIF\Drivers\A", @"C:\Drivers\a.inf");
+            iif.TrackingVersion = iif.TrackingKey.TrackingVersion = TrackingVersion.IIF_v4_0;
+            var otherPublished = Driver(RegistryView.Registry32, @"\Software\Intel\IIF\Drivers\A", @"C:\Drivers\a.inf");
+            otherPublished.TrackingVersion = otherPublished.TrackingKey.TrackingVersion = TrackingVersion.IIF_v4_0;
+            otherPublished.PublishedLocation = @"C:\Windows\a.inf";
+            Assert.All(new[] { (secure, otherComponent), (iif, otherPublished) }, pair => Assert.Equal((true, pair.Item1.GetHashCode()), (pair.Item1 == pair.Item2, pair.Item2.GetHashCode())));
+
+            secure.ProductCodes = new List<Guid> { a, a };
+            otherComponent.ProductCodes = new List<Guid> { a, b };
+            Assert.Equal((false, false), (secure == otherComponent, otherComponent == secure));
+            var product = new ProductTrackingEntry { TrackingVersion = TrackingVersion.SecureDeployment_v1_0, TrackedDrivers = { secure, secure } };
+            var otherProduct = new ProductTrackingEntry { TrackingVersion = TrackingVersion.SecureDeployment_v1_0, TrackedDrivers = { secure, otherComponent } };
+            Assert.Equal((false, false), (product == otherProduct, otherProduct == product));
+        }
+
+        [Fact]
         public void ComparingEntriesOfUnknownVersionThrows()
         {
             Assert.Throws<ArgumentException>(() => new DriverTrackingEntry() == new DriverTrackingEntry());

@@ -102,13 +102,17 @@ namespace Intel.Deployment.Framework
                     return false;
                 }
                 // Order is ignored, but duplicates are only checked by count: [A, A, B] equals [A,
-                // B, B].
+                // B, B]. Each side must hold every code of the other, so [A, A] never equals [A, B].
                 foreach (var productCode1 in object1.ProductCodes)
                 {
                     if (0 == object2.ProductCodes.Where((Guid productCode2) => (productCode1 == productCode2)).Count())
                     {
                         return false;
                     }
+                }
+                if (object2.ProductCodes.Except(object1.ProductCodes).Any())
+                {
+                    return false;
                 }
             }
 
@@ -161,7 +165,8 @@ namespace Intel.Deployment.Framework
             {
                 hashCode ^= TrackingKey.GetHashCode();
             }
-            if (null != PublishedLocation)
+            // IIF v4.0 entries do not compare the published location, so it is not hashed for them.
+            if ((null != PublishedLocation) && (TrackingVersion != TrackingVersion.IIF_v4_0))
             {
                 // Lower-cased so paths differing only in case hash alike, since PathComparer
                 // treats them as equivalent.
@@ -172,9 +177,11 @@ namespace Intel.Deployment.Framework
                 hashCode ^= DriverStoreLocation.ToLowerInvariant().GetHashCode();
             }
             hashCode ^= TrackingVersion.GetHashCode();
-            // Hashes members that some versions do not compare, such as ComponentGuid for
-            // SecureDeployment entries; equal entries that differ there hash differently.
-            hashCode ^= ComponentGuid.GetHashCode();
+            // Only IIF v4.0 entries compare the component guid, so only theirs is hashed.
+            if (TrackingVersion == TrackingVersion.IIF_v4_0)
+            {
+                hashCode ^= ComponentGuid.GetHashCode();
+            }
 
             return hashCode;
         }

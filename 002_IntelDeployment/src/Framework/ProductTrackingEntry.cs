@@ -138,7 +138,7 @@ namespace Intel.Deployment.Framework
                     return false;
                 }
                 // Order is ignored; duplicates are checked only by count, so [A, A, B] equals [A,
-                // B, B].
+                // B, B]. Each side must hold every driver of the other, so [A, A] never equals [A, B].
                 foreach (var trackedDriver1 in object1.TrackedDrivers)
                 {
                     // Uses the DriverTrackingEntry == operator, which handles null drivers without
@@ -147,6 +147,10 @@ namespace Intel.Deployment.Framework
                     {
                         return false;
                     }
+                }
+                if (object2.TrackedDrivers.Except(object1.TrackedDrivers).Any())
+                {
+                    return false;
                 }
             }
             if ((null != object1.LaunchApplications) && (null != object2.LaunchApplications))
