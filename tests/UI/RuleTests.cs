@@ -1,8 +1,11 @@
+using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using QuaveLin.UI.Devices;
 using QuaveLin.UI.DiagnosticScans;
 using QuaveLin.UI.Identifies;
+using QuaveLin.UI.PerformanceBoosters;
 using QuaveLin.UI.SecureErases;
 using QuaveLin.UI.Smarts;
 using QuaveLin.UI.Summaries;
@@ -64,6 +67,41 @@ namespace QuaveLin.Tests.UI
             var devices = h.Resolve<IDeviceList>();
             await Task.WhenAll(devices.Scan(), devices.Scan());
             Assert.Single(devices);
+        }
+
+        [DllImport("libc")]
+        static extern int symlink(string target, string link);
+
+        [Fact]
+        public async Task AScanWhoseDetectionFailsEndsAndCanScanAgain()
+        {
+            using var h = new Harness();
+            h.Drive("a", 4096, "model=OTHER", "serial=O1");
+            var gone = Path.Combine(h.Folder, "gone.drive");
+            Assert.Equal(0, symlink(Path.Combine(h.Folder, "missing"), gone));
+            var devices = h.Resolve<IDeviceList>();
+            await Assert.ThrowsAsync<FileNotFoundException>(devices.Scan);
+            Assert.False(devices.IsScanning);
+
+            File.Delete(gone);
+            await devices.Scan();
+            Assert.Single(devices);
+        }
+
+        [Fact]
+        public async Task AFeatureThatFailsOnADriveThatIsGoneEndsItsRun()
+        {
+            using var h = new Harness();
+            var file = h.Drive("a", 4096, "model=INTEL SMI", "serial=S1", "intel=true", "smi=true", "power=standby");
+            var device = (await h.Scan())[0];
+            var scan = device.Features.OfType<IDiagnosticScan>().Single();
+            var booster = device.Features.OfType<IPerformanceBooster>().Single();
+            File.Delete(file);
+
+            await Assert.ThrowsAsync<FileNotFoundException>(scan.Run);
+            Assert.False(scan.IsRunning);
+            await Assert.ThrowsAsync<FileNotFoundException>(booster.Run);
+            Assert.True(booster.CanEnable);
         }
 
         [Fact]

@@ -48,29 +48,36 @@ public class DeviceList : NotifyBaseCollection<IDevice>, IDeviceList
         if (IsScanning)
             return;
         IsScanning = true;
-        // Selection is cleared and old devices are disposed before the list is refilled, so
-        // nothing keeps pointing at a disposed device.
-        Selected = null;
-        var devices = this.ToList();
-        Clear();
-        foreach (var device in devices)
-            device.Dispose();
-        var newDevices = new List<IDevice>();
-        // Detection and wrapping run on a worker thread; the results are added only after the
-        // await returns, on the calling thread.
-        await Task.Run(() =>
+        // A failing detection still ends the scan, so a later call can scan again.
+        try
         {
-            deviceManager.Scan();
-            foreach (var device in deviceManager.GetDevices())
+            // Selection is cleared and old devices are disposed before the list is refilled, so
+            // nothing keeps pointing at a disposed device.
+            Selected = null;
+            var devices = this.ToList();
+            Clear();
+            foreach (var device in devices)
+                device.Dispose();
+            var newDevices = new List<IDevice>();
+            // Detection and wrapping run on a worker thread; the results are added only after the
+            // await returns, on the calling thread.
+            await Task.Run(() =>
             {
-                newDevices.Add(deviceFactory.Create(device));
-            }
-        });
-        newDevices.ForEach(device =>
+                deviceManager.Scan();
+                foreach (var device in deviceManager.GetDevices())
+                {
+                    newDevices.Add(deviceFactory.Create(device));
+                }
+            });
+            newDevices.ForEach(device =>
+            {
+                Add(device);
+            });
+            Selected = this.FirstOrDefault();
+        }
+        finally
         {
-            Add(device);
-        });
-        Selected = this.FirstOrDefault();
-        IsScanning = false;
+            IsScanning = false;
+        }
     }
 }

@@ -157,22 +157,29 @@ namespace QuaveLin.UI.DiagnosticScans
             // their own started and stopped events with background set.
             eventAggregator.GetEvent<FeatureStarted>().Publish(new FeatureEvent(this, guid));
             Log("Running");
-            foreach(var scan in enabledScans)
+            // A scan that throws still ends the run before the exception reaches the caller.
+            try
             {
-                await scan.Run();
-
-                // Stops after a cancelled scan so that the scans still remaining do not start.
-                if (scan.Status.Equals(FeatureStatusCodes.Canceled))
+                foreach(var scan in enabledScans)
                 {
-                    break;
+                    await scan.Run();
+
+                    // Stops after a cancelled scan so that the scans still remaining do not start.
+                    if (scan.Status.Equals(FeatureStatusCodes.Canceled))
+                    {
+                        break;
+                    }
                 }
+                Log("Done running");
             }
-            Log("Done running");
-            // HasRun is set before IsRunning is cleared, so a CanEnable refresh sees the finished
-            // state.
-            HasRun = true;
-            IsRunning = false;
-            eventAggregator.GetEvent<FeatureStopped>().Publish(new FeatureEvent(this, guid));
+            finally
+            {
+                // HasRun is set before IsRunning is cleared, so a CanEnable refresh sees the finished
+                // state.
+                HasRun = true;
+                IsRunning = false;
+                eventAggregator.GetEvent<FeatureStopped>().Publish(new FeatureEvent(this, guid));
+            }
         }
 
         #region IDisposable Support

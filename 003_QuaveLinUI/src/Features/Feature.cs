@@ -127,13 +127,19 @@ namespace QuaveLin.UI.Features
 
             RaiseStartedEvent(guid);
             Log("Running");
-            // Runs the blocking toolkit call off the UI thread. If it throws, IsRunning stays true
-            // and the stopped event is never raised.
-            await Task.Run(() => LegacyFeature.execute());
-            Log("Done running");
-            IsRunning = false;
-            HasRun = true;
-            RaiseStoppedEvent(guid);
+            // Runs the blocking toolkit call off the UI thread. If it throws, the run still ends
+            // and the stopped event is raised before the exception reaches the caller.
+            try
+            {
+                await Task.Run(() => LegacyFeature.execute());
+                Log("Done running");
+            }
+            finally
+            {
+                IsRunning = false;
+                HasRun = true;
+                RaiseStoppedEvent(guid);
+            }
         }
 
         public void Cancel()

@@ -104,11 +104,9 @@ namespace QuaveLin.UI.Features
             ViewModels.Remove(ViewModels.SingleOrDefault(i => i.Device.Equals(device)));
           }
           break;
+        // View models do not share the device list order (Intel drives go to the front, others may
+        // be skipped), so a Move rebuilds them like Replace and Reset.
         case NotifyCollectionChangedAction.Move:
-          // Assumes view models share the device list order, which does not hold once Intel drives
-          // are inserted at the front.
-          ViewModels.Move(e.OldStartingIndex, e.NewStartingIndex);
-          break;
         case NotifyCollectionChangedAction.Replace:
         // Replace and Reset both rebuild everything rather than patching individual entries.
         case NotifyCollectionChangedAction.Reset:
@@ -147,6 +145,11 @@ namespace QuaveLin.UI.Features
 
       logger.LogDebug($"Adding a new device: { device.ModelNumber }");
       var vm = await CreateViewModel(device);
+      // An unload or a rescan during the await leaves nothing to add.
+      if (!loaded || !devices.Contains(device))
+      {
+        return;
+      }
 
       // Intel drives, or sets with an Intel member, go to the front; others are appended.
       if (device.Intel || device.Members.Any(m => m.Intel))

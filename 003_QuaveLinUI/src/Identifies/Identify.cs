@@ -41,19 +41,24 @@ namespace QuaveLin.UI.Identifies
             Items.Clear();
             Progress = 0;
 
-            await Task.Run(() => LegacyFeature.execute());
-
-            Log("Done running");
-
-            // The namespace fields, which only NVMe drives have, follow the identify fields.
-            foreach (Interfaces.DeviceInformationItem item in LegacyFeature.IdentifyItems.Concat(LegacyFeature.NamespaceIdItems))
+            try
             {
-                Items.Add(new IdentifyItem(item));
+                await Task.Run(() => LegacyFeature.execute());
+
+                Log("Done running");
+
+                // The namespace fields, which only NVMe drives have, follow the identify fields.
+                foreach (Interfaces.DeviceInformationItem item in LegacyFeature.IdentifyItems.Concat(LegacyFeature.NamespaceIdItems))
+                {
+                    Items.Add(new IdentifyItem(item));
+                }
             }
+            finally
+            {
+                RaiseStoppedEvent(eventId);
 
-            RaiseStoppedEvent(eventId);
-
-            IsRunning = false;
+                IsRunning = false;
+            }
         }
     }
 }

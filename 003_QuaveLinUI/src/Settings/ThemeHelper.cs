@@ -44,9 +44,9 @@ namespace QuaveLin.UI.Settings
             get => theme;
             set
             {
-                // Only a real change reloads and saves the theme.
+                // Only a real change reloads and saves the theme; high contrast keeps its own.
                 if (!SetProperty(ref theme, value)) return;
-                LoadTheme(theme);
+                if (!highContrastEnabled) LoadTheme(theme);
                 Property.Default[THEME_SETTING] = theme;
                 Property.Default.Save();
             }

@@ -46,19 +46,24 @@ namespace QuaveLin.UI.Smarts
             Progress = 0;
 
             // execute runs on a pool thread; Attributes is filled only after it returns.
-            await Task.Run(() => LegacyFeature.execute());
-
-            Log("Done running");
-            Log("Processing smart data");
-
-            foreach (Interfaces.SmartInformationItem item in LegacyFeature.SmartInformationItems)
+            try
             {
-                Attributes.Add(new SmartAttribute(item));
+                await Task.Run(() => LegacyFeature.execute());
+
+                Log("Done running");
+                Log("Processing smart data");
+
+                foreach (Interfaces.SmartInformationItem item in LegacyFeature.SmartInformationItems)
+                {
+                    Attributes.Add(new SmartAttribute(item));
+                }
             }
+            finally
+            {
+                RaiseStoppedEvent(eventId);
 
-            RaiseStoppedEvent(eventId);
-
-            IsRunning = false;
+                IsRunning = false;
+            }
         }
     }
 }
