@@ -1,89 +1,111 @@
-using Microsoft.Extensions.Logging;
-using QuaveLin.UI.Settings;
-using Prism.Ioc;
-using System;
-using System.Linq;
-using System.Text;
-using System.Windows;
-using System.Windows.Controls;
-using Unity.Lifetime;
-using Unity;
-using Prism.Unity;
-using NReco.Logging.File;
 using QuaveLin.UI.Helpers;
-using QuaveLin.UI.Devices;
-using QuaveLin.UI.Features;
-using QuaveLin.UI.FirmwareUpdates;
+using System;
+using System.Windows;
+using System.Windows.Interop;
+using System.Windows.Media;
 
 namespace QuaveLin.UI
 {
     /// <summary>
-    /// Interaction logic for App.xaml
+    /// Interaction logic for MainWindow.xaml
+    /// MainWindow with DialogHost for MaterialDesignInXAML to use.
     /// </summary>
-    public partial class App : PrismApplication
+    public partial class MainWindow : Window
     {
-        protected override void RegisterTypes(IContainerRegistry containerRegistry)
+        // the window's handle
+        private IntPtr hwnd;
+
+        // the window's source
+        private HwndSource hsource;
+
+        /// <summary>
+        /// Constructor for window.
+        /// </summary>
+        public MainWindow()
         {
-            LoadContainer(containerRegistry.GetContainer());
+            InitializeComponent();
         }
 
-        protected override Window CreateShell()
+        /// <summary>
+        /// On load, we need to disable maximization when we become too large.
+        /// </summary>
+        /// <param name="e">The event args for this event.</param>
+        protected override void OnSourceInitialized(EventArgs e)
         {
-            // Resolved through the container so that MainWindow's constructor dependencies are
-            // injected.
-            return Container.Resolve<MainWindow>();
+            base.OnSourceInitialized(e);
+
+            // The handle exists only once the source is initialized, which is why the hook is
+            // added here and not in the constructor.
+            HwndSource hwndSource = (HwndSource)PresentationSource.FromVisual((Visual)this);
+            hwndSource.AddHook(WindowHelpers.HandleMaxWindow);
         }
 
-        public static void LoadContainer(IUnityContainer unityContainer)
+        /// <summary>
+        /// Anywhere that is dragged on the application, the window will move. 
+        /// We don't want that when the buttons are pressed, so we reverse the logic.
+        /// </summary>
+        /// <param name="sender">Unused <see cref="object"/>.</param>
+        /// <param name="e">The <see cref="System.Windows.Input.MouseButtonEventArgs"/>.</param>
+        private void Window_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            // Logger<T> needs the ILoggerFactory instance registered below. Resolution happens
-            // later, so registering it first is fine.
-            unityContainer.RegisterType(typeof(ILogger<>), typeof(Logger<>), new TransientLifetimeManager());
-            ILoggerFactory loggerFactory = new LoggerFactory();
-            // Appends to the log file, capped at 10 * 1024 * 1024 = 10,485,760 bytes, and rolls
-            // over across at most two files.
-            loggerFactory.AddProvider(new FileLoggerProvider("QuaveLin.UI.log", new FileLoggerOptions
+            if (e.ChangedButton == System.Windows.Input.MouseButton.Left)
             {
-                Append = true,
-                FileSizeLimitBytes = 10 * 1024 * 1024,
-                MaxRollingFiles = 2,
-                FormatLogEntry = msg =>
-                {
-                    StringBuilder sb = new StringBuilder();
-                    // Uses local time, not UTC, with seven fractional second digits.
-                    sb.Append($"{DateTime.Now:yyyy-MM-ddTHH:mm:ss.fffffff} ");
-                    sb.Append($"[{msg.LogLevel}] ");
-                    // Keeps only the last segment of the category, so
-                    // "QuaveLin.UI.MainPanelViewModel" becomes "MainPanelViewModel".
-                    sb.Append($"[{msg.LogName.Split('.').Last()}] ");
-                    sb.Append($"{msg.Message} ");
-                    // A null exception appends nothing.
-                    sb.Append(msg.Exception);
-                    return sb.ToString();
-                }
-            }));
-            unityContainer.RegisterInstance(loggerFactory);
-            unityContainer.RegisterType<IDispatcher, AppDispatcher>();
-            unityContainer.RegisterType<IDevice, Device>();
-            // A singleton, so every consumer sees the same scanned device list.
-            unityContainer.RegisterType<IDeviceList, DeviceList>(TypeLifetime.Singleton);
-            // Built at registration time, before anything is resolved from the container.
-            unityContainer.RegisterInstance<IAppSettings>(new AppSettings(loggerFactory.CreateLogger<AppSettings>()));
-            unityContainer.RegisterType<IDeviceFactory, DeviceFactory>();
-            unityContainer.RegisterType<IFeatureFactory, FeatureFactory>();
-            unityContainer.RegisterType(typeof(IFactory<>), typeof(Factory<>), new TransientLifetimeManager());
-            unityContainer.RegisterType(typeof(IViewModelFactory<>), typeof(ViewModelFactory<>), new TransientLifetimeManager());
-            unityContainer.RegisterType(typeof(IViewModelFactory<,>), typeof(ViewModelFactory<,>), new TransientLifetimeManager());
-            unityContainer.RegisterType(typeof(IFeatureViewModelFactory<,>), typeof(FeatureViewModelFactory<,>), new TransientLifetimeManager());
-            unityContainer.RegisterType<IDialogHost, IMASDialogHost>();
-            unityContainer.RegisterType<IPrompt<IFirmwareUpdate>, WarningPromptProvider>();
-            // Named registrations; a Resolve call must use exactly these strings.
-            unityContainer.RegisterType<IPrompt, Prompt<Identifies.WarningPrompt>>("Identify");
-            unityContainer.RegisterType<IPrompt, Prompt<PerformanceBoosters.WarningPrompt>>("PerformanceBooster");
-            unityContainer.RegisterType<IPrompt, Prompt<SecureErases.WarningPrompt>>("SecureErase");
-            unityContainer.RegisterType<IPrompt, Prompt<Smarts.WarningPrompt>>("Smart");
-            unityContainer.RegisterType<IExportService, CLIExportService>();
-            unityContainer.RegisterType<IFileDialogService, FileDialogService>();
+                // DragMove is called only for the left button; calling it for other buttons would
+                // throw, since DragMove needs the left button held.
+                DragMove();
+            }
+        }
+
+        // windows messages receieved
+        private const int WM_DWMCOMPOSITIONCHANGED = 0x031E;
+        /// <summary>
+        /// Both messages can signal a change in high-contrast mode, so either one triggers a
+        /// re-read of the setting.
+        /// </summary>
+        private const int WM_THEMECHANGED = 0x031A;
+
+        /// <summary>
+        /// Event that allows for a window to become loaded and provide the hwnd and the hsource.
+        /// </summary>
+        /// <param name="sender">Unused <see cref="object"/>.</param>
+        /// <param name="e">Unused <see cref="object"/>.</param>
+        private void Window_SourceInitialized(object sender, EventArgs e)
+        {
+            hwnd = new WindowInteropHelper(this).Handle;
+            // A zero handle means the window has no source yet, and the hook below could not be
+            // attached.
+            if (hwnd == IntPtr.Zero)
+                throw new InvalidOperationException("Could not get window handle.");
+
+            hsource = HwndSource.FromHwnd(hwnd);
+            hsource.AddHook(WndProc);
+        }
+
+        /// <summary>
+        /// Handles Windows messages.
+        /// </summary>
+        /// <remarks>
+        /// This method specifically updates the application theme for contrast
+        /// for users who do, in fact need that.
+        /// </remarks>
+        /// <param name="hwnd">The window handle.</param>
+        /// <param name="msg">The Windows message to handle.</param>
+        /// <param name="wParam">WPARAM</param>
+        /// <param name="lParam">LPARAM</param>
+        /// <param name="handled">The message handler</param>
+        /// <returns></returns>
+        private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
+        {
+            if (msg == WM_THEMECHANGED || msg == WM_DWMCOMPOSITIONCHANGED)
+            {
+                // SystemParameters.HighContrast is read fresh on every message, so the theme
+                // follows the current system state.
+                Settings.ThemeHelper.Instance.HighContrastEnabled = System.Windows.SystemParameters.HighContrast;
+                // The message is left unhandled, so normal window processing still runs.
+                return IntPtr.Zero;
+            }
+
+            return IntPtr.Zero;
         }
     }
 }
