@@ -13,7 +13,7 @@ namespace ManagedTDK
 		{
 			this.device = device;
 			telemetry = (Toolkit.features.telemetry.Telemetry*)(NativeAllocator.Allocate(248));
-			bool pointerAllocated = false;
+			bool initialised = false;
 			try 
 			{ 
 				if (telemetry != null) 
@@ -21,19 +21,19 @@ namespace ManagedTDK
 					// init builds the object inside the raw block, and its return value replaces
 					// the stored pointer.
 					telemetry = Toolkit.features.telemetry.Telemetry.init(telemetry, this.device.getDevice(), true, false, createBackgroundWorker==true?3u:0);
-					pointerAllocated = true;
+					initialised = true;
 				}
 				else
 				{
 					telemetry = null;
-					pointerAllocated = true;
+					initialised = true;
 				}
 			}
 			finally
 			{
 				// Frees the 248-byte block only if init threw, so a failed construction does not
 				// leak it.
-				if (!pointerAllocated)
+				if (!initialised)
 				{
 					NativeAllocator.Free(telemetry, 248);
 				}
@@ -53,9 +53,9 @@ namespace ManagedTDK
 		}
 
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool freeOther) 
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing) 
 		{
-			if (freeOther) 
+			if (disposing) 
 			{
 				ReleaseResources();
 			}

@@ -31,17 +31,17 @@ namespace ManagedTDK
 
         unsafe string property(DeviceProperty property)
         {
-            string _ = device == null ? "" : Toolkit.core.Device.property(device, property);
+            string result = device == null ? "" : Toolkit.core.Device.property(device, property);
             System.GC.KeepAlive(this);
-            return _;
+            return result;
         }
 
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         unsafe bool flag(DeviceFlag flag)
         {
-            bool _ = device != null && Toolkit.core.Device.flag(device, flag);
+            bool result = device != null && Toolkit.core.Device.flag(device, flag);
             System.GC.KeepAlive(this);
-            return _;
+            return result;
         }
 
         public virtual unsafe bool RAIDMember

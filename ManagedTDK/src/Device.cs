@@ -91,8 +91,7 @@ namespace ManagedTDK
             {
                 // Divides by 1024 cubed: a PartitionSize of 1,073,741,824 gives 1.0, and
                 // 500,107,862,016 gives about 465.76.
-                var tib = this.PartitionSize / Math.Pow(1024, 3);
-                return tib;
+                return this.PartitionSize / Math.Pow(1024, 3);
             }
         }
 
@@ -167,18 +166,17 @@ namespace ManagedTDK
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         public virtual unsafe bool isConnected()
         {
-            bool _ = false;
+            bool connected = false;
 
             // With no native device this returns false without calling the toolkit.
-            NativeStd.NativeBlockDevice* refhold_ = device;
-            if (refhold_ != null)
+            if (device != null)
             {
-                _ = Toolkit.core.Device.connected(*(long*)refhold_);
+                connected = Toolkit.core.Device.connected(*(long*)device);
             }
             // Keeps this object, and so its finalizer, from running before the native call
             // returns.
             GC.KeepAlive(this);
-            return _;
+            return connected;
         }
 
         public virtual List<IDevice> Members
@@ -197,9 +195,9 @@ namespace ManagedTDK
         /// <summary>
         /// Requires Members to be non-null; the same device can be added more than once.
         /// </summary>
-        public void addMember(IDevice memDevices)
+        public void addMember(IDevice member)
         {
-            members.Add(memDevices);
+            members.Add(member);
         }
 
         public virtual void setForceRAIDMember([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool force)

@@ -28,9 +28,9 @@ namespace ManagedTDK
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.DeviceManagerSanitizeInterface();
             }
@@ -65,23 +65,23 @@ namespace ManagedTDK
         /// </summary>
         public string toString()
         {
-            var _str = "\n";
+            var text = "\n";
             IDevice device;
-            var _e = devices.GetEnumerator();
-            if (_e.MoveNext())
+            var enumerator = devices.GetEnumerator();
+            if (enumerator.MoveNext())
             {
                 do
                 {
-                    device = _e.Current;
-                    _str = _str + "---------------------------------------------\n\n";
+                    device = enumerator.Current;
+                    text = text + "---------------------------------------------\n\n";
 
-                    _str = _str + device.ToString();
+                    text = text + device.ToString();
                 }
-                while (_e.MoveNext());
+                while (enumerator.MoveNext());
             }
             // Keeps this object alive until the loop over its devices has finished.
             GC.KeepAlive(this);
-            return _str;
+            return text;
         }
     }
 }

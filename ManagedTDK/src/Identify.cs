@@ -32,9 +32,9 @@ namespace ManagedTDK
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.IdentifySanitizeInterface();
             }
@@ -104,18 +104,17 @@ namespace ManagedTDK
         /// </summary>
         public unsafe byte[] getData()
         {
-            byte[] _ = null;
+            byte[] result = null;
             byte* bytes = Toolkit.core.Payload.data_raw(data);
             uint len = Toolkit.core.Payload.length(data);
             if (bytes != null)
             {
-                _ = new byte[len];
-                System.IntPtr ptr = (System.IntPtr)bytes;
-                Marshal.Copy(ptr, _, 0, (int)len);
+                result = new byte[len];
+                Marshal.Copy((IntPtr)bytes, result, 0, (int)len);
             }
             // Keeps this object alive until the copy from native memory has finished.
             GC.KeepAlive(this);
-            return _;
+            return result;
         }
     }
 }

@@ -11,9 +11,9 @@ namespace ManagedTDK
         {
             get
             {
-                string _ = Toolkit.core.Status.message(status);
+                string result = Toolkit.core.Status.message(status);
                 System.GC.KeepAlive(this);
-                return _;
+                return result;
             }
         }
 
@@ -29,12 +29,12 @@ namespace ManagedTDK
 
         unsafe void dispose_cxx_reference()
         {
-            Toolkit.core.Status* _ = status;
+            Toolkit.core.Status* released = status;
             status = null;
-            if (_ != null)
+            if (released != null)
             {
-                Toolkit.core.Status.destroy(_);
-                TDKInterop.operator_delete(_, 48uL);
+                Toolkit.core.Status.destroy(released);
+                NativeAllocator.Free(released, 48uL);
             }
         }
     }

@@ -29,9 +29,9 @@ namespace ManagedTDK
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 this.StatusSanitizeInterface();
             }
@@ -52,21 +52,21 @@ namespace ManagedTDK
 
         /// <summary>
         /// Allocates a 48-byte native buffer and initialises the toolkit status in it; the same
-        /// size must be passed to operator_delete.
+        /// size must be passed to NativeAllocator.Free.
         /// </summary>
         public unsafe Status()
         {
             isDisposed = false;
-            Toolkit.core.Status* new_ = (Toolkit.core.Status*)TDKInterop.operator_new(48uL);
+            Toolkit.core.Status* buffer = (Toolkit.core.Status*)NativeAllocator.Allocate(48uL);
             bool initialised = false;
             Toolkit.core.Status* ret;
             // If initialisation throws, initialised stays false and the finally block frees the
             // buffer, so a failed constructor leaks nothing.
             try
             {
-                if (new_ != null)
+                if (buffer != null)
                 {
-                    ret = TDKInterop.initialise_TDK_Status(new_);
+                    ret = TDKInterop.initialise_TDK_Status(buffer);
                     initialised = true;
                 }
                 else
@@ -81,7 +81,7 @@ namespace ManagedTDK
             {
                 if (!initialised)
                 {
-                    TDKInterop.operator_delete((void*)new_, 48uL);
+                    NativeAllocator.Free(buffer, 48uL);
                 }
             }
             status = ret;
@@ -95,14 +95,14 @@ namespace ManagedTDK
         public unsafe Status(Toolkit.core.Status* status)
         {
             isDisposed = false;
-            Toolkit.core.Status* new_ = (Toolkit.core.Status*)TDKInterop.operator_new(48uL);
+            Toolkit.core.Status* buffer = (Toolkit.core.Status*)NativeAllocator.Allocate(48uL);
             bool initialised = false;
             Toolkit.core.Status* ret;
             try
             {
-                if (new_ != null)
+                if (buffer != null)
                 {
-                    ret = TDKInterop.initialise_TDK_Status(new_, status);
+                    ret = TDKInterop.initialise_TDK_Status(buffer, status);
                     initialised = true;
                 }
                 else
@@ -115,7 +115,7 @@ namespace ManagedTDK
             {
                 if (!initialised)
                 {
-                    TDKInterop.operator_delete((void*)new_, 48uL);
+                    NativeAllocator.Free(buffer, 48uL);
                 }
             }
             this.status = ret;
@@ -127,11 +127,11 @@ namespace ManagedTDK
         {
             get
             {
-                int _ = Toolkit.core.Status.Category(status);
+                int result = Toolkit.core.Status.Category(status);
                 // Keeps this object alive until the native read returns, so the finalizer cannot
                 // release status during the call.
                 GC.KeepAlive(this);
-                return _;
+                return result;
             }
         }
 
@@ -139,9 +139,9 @@ namespace ManagedTDK
         {
             get
             {
-                int _ = Toolkit.core.Status.Code(status);
+                int result = Toolkit.core.Status.Code(status);
                 GC.KeepAlive(this);
-                return _;
+                return result;
             }
         }
     }

@@ -32,17 +32,6 @@ namespace ManagedTDK
 
     internal static unsafe class TDKInterop
     {
-        public static void* operator_new(ulong size)
-        {
-            return (void*)Marshal.AllocHGlobal((IntPtr)(long)size);
-        }
-
-        public static void operator_delete(void* p, ulong size)
-        {
-            if (p != null)
-                Marshal.FreeHGlobal((IntPtr)p);
-        }
-
         public static Toolkit.core.Status* initialise_TDK_Status(Toolkit.core.Status* self)
         {
             return Toolkit.core.Status.init(self);
@@ -58,12 +47,12 @@ namespace ManagedTDK
         /// </summary>
         public static T* alloc<T>() where T : unmanaged
         {
-            return (T*)operator_new((ulong)sizeof(T));
+            return (T*)NativeAllocator.Allocate((ulong)sizeof(T));
         }
 
         public static void free<T>(T* p) where T : unmanaged
         {
-            operator_delete(p, (ulong)sizeof(T));
+            NativeAllocator.Free(p, (ulong)sizeof(T));
         }
 
         /// <summary>
@@ -148,12 +137,13 @@ namespace ManagedTDK
     {
         public static void* Allocate(ulong size)
         {
-            return TDKInterop.operator_new(size);
+            return (void*)Marshal.AllocHGlobal((IntPtr)(long)size);
         }
 
         public static void Free(void* p, ulong size)
         {
-            TDKInterop.operator_delete(p, size);
+            if (p != null)
+                Marshal.FreeHGlobal((IntPtr)p);
         }
     }
 }
