@@ -9,7 +9,7 @@ namespace ManagedTDK
 		Device device;
 		unsafe Toolkit.features.telemetry.Telemetry *telemetry;
 		
-		public unsafe BackgroundProcessingStatus(Device device, [MarshalAs(UnmanagedType.U1)]bool createBackgroundWorker)
+		public unsafe BackgroundProcessingStatus(Device device, bool createBackgroundWorker)
 		{
 			this.device = device;
 			telemetry = (Toolkit.features.telemetry.Telemetry*)(NativeAllocator.Allocate(248));
@@ -53,7 +53,7 @@ namespace ManagedTDK
 		}
 
 		[System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)]bool disposing) 
+		protected virtual void Dispose(bool disposing) 
 		{
 			if (disposing) 
 			{

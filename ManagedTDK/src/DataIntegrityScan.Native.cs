@@ -14,7 +14,7 @@ namespace ManagedTDK
         /// <summary>
         /// On a partition device the scan checks that partition, on a whole drive every partition.
         /// </summary>
-        public unsafe DataIntegrityScan(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        public unsafe DataIntegrityScan(Device device, bool createBackgroundWorker)
         {
             this.device = device;
             dataIntegrity = TDKInterop.alloc<Toolkit.features.health_scan.DataIntegrityScan>();
@@ -31,7 +31,6 @@ namespace ManagedTDK
 
         public override unsafe bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return dataIntegrity != null && Toolkit.features.health_scan.DataIntegrityScan.supported(dataIntegrity);
@@ -40,13 +39,11 @@ namespace ManagedTDK
 
         public override bool FastScan
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return fastScan;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             set
             {
                 if (fastScan != value)

@@ -36,7 +36,6 @@ namespace ManagedTDK
             return result;
         }
 
-        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         unsafe bool flag(DeviceFlag flag)
         {
             bool result = device != null && Toolkit.core.Device.flag(device, flag);
@@ -46,7 +45,6 @@ namespace ManagedTDK
 
         public virtual unsafe bool RAIDMember
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return forceRAIDMember || partition == null && flag(DeviceFlag.RAIDMember);
@@ -55,7 +53,6 @@ namespace ManagedTDK
 
         public virtual bool Intel
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return flag(DeviceFlag.Intel);
@@ -64,7 +61,6 @@ namespace ManagedTDK
 
         public virtual bool IntelRAIDArray
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return flag(DeviceFlag.IntelRAIDArray);
@@ -73,7 +69,6 @@ namespace ManagedTDK
 
         public virtual bool IsNVMe
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return flag(DeviceFlag.NVMe);
@@ -82,7 +77,6 @@ namespace ManagedTDK
 
         public virtual bool SMI
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return flag(DeviceFlag.SMI);
@@ -91,7 +85,6 @@ namespace ManagedTDK
 
         public virtual bool RAID
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return flag(DeviceFlag.RAID);
@@ -100,7 +93,6 @@ namespace ManagedTDK
 
         public virtual bool SecurityFrozen
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return flag(DeviceFlag.SecurityFrozen);
@@ -109,7 +101,6 @@ namespace ManagedTDK
 
         public virtual bool Solidigm
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return flag(DeviceFlag.Solidigm);

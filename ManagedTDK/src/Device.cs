@@ -56,7 +56,7 @@ namespace ManagedTDK
         /// objects may already have been finalized.
         /// </summary>
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool isDisposing)
+        protected virtual void Dispose(bool isDisposing)
         {
             if (isDisposing)
             {
@@ -78,7 +78,6 @@ namespace ManagedTDK
 
         public virtual bool CanID
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return true;
@@ -110,13 +109,11 @@ namespace ManagedTDK
 
         public virtual bool SubDeviceSub
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return subDeviceSub;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             set
             {
                 subDeviceSub = value;
@@ -125,13 +122,11 @@ namespace ManagedTDK
 
         public virtual bool IsPartOfMultiPartition
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return isPartOfMultiPartition;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             set
             {
                 isPartOfMultiPartition = value;
@@ -140,13 +135,11 @@ namespace ManagedTDK
 
         public virtual bool HasChildPartitions
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return hasChildPartitions;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             set
             {
                 hasChildPartitions = value;
@@ -163,7 +156,6 @@ namespace ManagedTDK
             return block;
         }
 
-        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         public virtual unsafe bool isConnected()
         {
             bool connected = false;
@@ -200,7 +192,7 @@ namespace ManagedTDK
             members.Add(member);
         }
 
-        public virtual void setForceRAIDMember([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool force)
+        public virtual void setForceRAIDMember(bool force)
         {
             forceRAIDMember = force;
         }

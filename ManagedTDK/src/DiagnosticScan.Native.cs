@@ -18,7 +18,7 @@ namespace ManagedTDK
         /// partition, for a partition device); either is left out where the drive does not
         /// support it.
         /// </summary>
-        public unsafe DiagnosticScan(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        public unsafe DiagnosticScan(Device device, bool createBackgroundWorker)
         {
             this.device = device;
             readScan = TDKInterop.alloc<Toolkit.features.health_scan.ReadScan>();
@@ -38,7 +38,6 @@ namespace ManagedTDK
 
         public override bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return readScanCanEnable || dataIntegrityCanEnable;
@@ -47,13 +46,11 @@ namespace ManagedTDK
 
         public bool ReadScanIsCanceled
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return readScanIsCanceled;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             private set
             {
                 set(ref readScanIsCanceled, value);
@@ -62,13 +59,11 @@ namespace ManagedTDK
 
         public bool ReadScanIsComplete
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return readScanIsComplete;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             private set
             {
                 set(ref readScanIsComplete, value);
@@ -77,13 +72,11 @@ namespace ManagedTDK
 
         public bool ReadScanIsRunning
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return readScanIsRunning;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             private set
             {
                 set(ref readScanIsRunning, value);
@@ -105,13 +98,11 @@ namespace ManagedTDK
 
         public bool DataIntegrityScanIsCanceled
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return dataIntegrityIsCanceled;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             private set
             {
                 set(ref dataIntegrityIsCanceled, value);
@@ -120,13 +111,11 @@ namespace ManagedTDK
 
         public bool DataIntegrityScanIsComplete
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return dataIntegrityIsComplete;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             private set
             {
                 set(ref dataIntegrityIsComplete, value);
@@ -135,13 +124,11 @@ namespace ManagedTDK
 
         public bool DataIntegrityScanIsRunning
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return dataIntegrityIsRunning;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             private set
             {
                 set(ref dataIntegrityIsRunning, value);
@@ -161,7 +148,7 @@ namespace ManagedTDK
             }
         }
 
-        void set([MarshalAs(UnmanagedType.U1)] ref bool field, [MarshalAs(UnmanagedType.U1)] bool value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
+        void set(ref bool field, bool value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             if (field != value)
             {

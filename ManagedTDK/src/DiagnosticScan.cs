@@ -30,7 +30,7 @@ namespace ManagedTDK
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (disposing)
             {
@@ -121,7 +121,6 @@ namespace ManagedTDK
             IsCanceled = true;
         }
 
-        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         static unsafe bool isCanceled(void* callingClass)
         {
             return TDKInterop.resolve_diagnostic_target((DiagnosticCallbackTarget*)callingClass).IsCanceled;

@@ -11,7 +11,7 @@ namespace ManagedTDK
         /// Status starts as FirmwareUpdateAvailable or FirmwareNoUpdate (NotIntel for other
         /// drives), from the toolkit's check.
         /// </summary>
-        public unsafe FirmwareUpdate(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        public unsafe FirmwareUpdate(Device device, bool createBackgroundWorker)
         {
             this.device = device;
             firmwareUpdate = TDKInterop.alloc<Toolkit.features.firmware_update.FirmwareUpdate>();
@@ -28,7 +28,6 @@ namespace ManagedTDK
 
         public override unsafe bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return firmwareUpdate != null && Toolkit.features.firmware_update.FirmwareUpdate.supported(firmwareUpdate);

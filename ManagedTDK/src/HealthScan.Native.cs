@@ -14,7 +14,7 @@ namespace ManagedTDK
         /// <summary>
         /// Takes the interface, as the UI holds it; the device must be a ManagedTDK.Device.
         /// </summary>
-        public unsafe HealthScan(Interfaces.IDevice device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        public unsafe HealthScan(Interfaces.IDevice device, bool createBackgroundWorker)
         {
             this.device = (Device)device;
             healthMetrics = TDKInterop.alloc<Toolkit.features.health_metrics.HealthMetrics>();
@@ -29,7 +29,6 @@ namespace ManagedTDK
 
         public override unsafe bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return healthMetrics != null && Toolkit.features.health_metrics.HealthMetrics.supported(healthMetrics);

@@ -11,7 +11,7 @@ namespace ManagedTDK
         List<DeviceInformationItem> identifyItems = new List<DeviceInformationItem>();
         Status result;
 
-        public unsafe Identify(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        public unsafe Identify(Device device, bool createBackgroundWorker)
         {
             this.device = device;
             namespaceIdItems = new List<DeviceInformationItem>();
@@ -27,7 +27,6 @@ namespace ManagedTDK
 
         public override unsafe bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return identify != null && Toolkit.features.identify.Identify.supported(identify);

@@ -17,7 +17,6 @@ namespace ManagedTDK
 
         public override unsafe bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return led != null && Toolkit.features.nvme_features.LEDActivity.supported(led);

@@ -7,7 +7,7 @@ namespace ManagedTDK
     {
         Status result;
 
-        public unsafe PerformanceBooster(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        public unsafe PerformanceBooster(Device device, bool createBackgroundWorker)
         {
             this.device = device;
             forceFlush = TDKInterop.alloc<Toolkit.features.force_flush.ForceFlush>();
@@ -22,7 +22,6 @@ namespace ManagedTDK
 
         public override unsafe bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return forceFlush != null && Toolkit.features.force_flush.ForceFlush.supported(forceFlush);

@@ -11,7 +11,7 @@ namespace ManagedTDK
         bool fastScan = true;
         Status result;
 
-        public unsafe ReadScan(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        public unsafe ReadScan(Device device, bool createBackgroundWorker)
         {
             this.device = device;
             readScan = TDKInterop.alloc<Toolkit.features.health_scan.ReadScan>();
@@ -28,7 +28,6 @@ namespace ManagedTDK
 
         public override unsafe bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return readScan != null && Toolkit.features.health_scan.ReadScan.supported(readScan);
@@ -37,13 +36,11 @@ namespace ManagedTDK
 
         public override bool FastScan
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return fastScan;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             set
             {
                 if (fastScan != value)

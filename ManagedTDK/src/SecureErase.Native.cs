@@ -7,7 +7,7 @@ namespace ManagedTDK
     {
         Status result;
 
-        public unsafe SecureErase(Device device, [MarshalAs(UnmanagedType.U1)] bool createBackgroundWorker)
+        public unsafe SecureErase(Device device, bool createBackgroundWorker)
         {
             this.device = device;
             deleteFeature = TDKInterop.alloc<Toolkit.features.format.Delete>();
@@ -24,7 +24,6 @@ namespace ManagedTDK
 
         public override unsafe bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return deleteFeature != null && Toolkit.features.format.Delete.supported(deleteFeature);

@@ -32,7 +32,7 @@ namespace ManagedTDK
         }
 
         [HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (disposing)
             {
@@ -79,7 +79,6 @@ namespace ManagedTDK
         /// Called by the native erase with the context pointer it was given; that pointer must
         /// resolve to a live target whenever a callback arrives.
         /// </summary>
-        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         static unsafe bool isCanceled(void* callingClass)
         {
             return TDKInterop.resolve_secure_erase_target((SecureEraseCallbackTarget*)callingClass).IsCanceled;

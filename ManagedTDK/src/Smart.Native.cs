@@ -11,7 +11,7 @@ namespace ManagedTDK
         Toolkit.features.smart.SmartAttribute[] read;
         Status result;
 
-        public unsafe Smart(Device device, [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool createBackgroundWorker)
+        public unsafe Smart(Device device, bool createBackgroundWorker)
         {
             this.device = device;
             smart = TDKInterop.alloc<Toolkit.features.smart.SMART>();
@@ -26,7 +26,6 @@ namespace ManagedTDK
 
         public override unsafe bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return smart != null && Toolkit.features.smart.SMART.supported(smart);

@@ -11,7 +11,6 @@ namespace ManagedTDK
 
         public override unsafe bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return standbyImmediate != null && Toolkit.features.standby_immediate.StandbyImmediate.supported(standbyImmediate);

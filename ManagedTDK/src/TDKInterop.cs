@@ -126,7 +126,6 @@ namespace ManagedTDK
         /// <summary>
         /// Statuses are the same when category and code are.
         /// </summary>
-        [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
         public static bool same(Interfaces.IStatus a, Interfaces.IStatus b)
         {
             return a.Category == b.Category && a.Code == b.Code;

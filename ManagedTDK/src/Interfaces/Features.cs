@@ -9,10 +9,8 @@ namespace Interfaces
         /// </summary>
         public abstract bool FastScan
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get;
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             set;
         }
     }

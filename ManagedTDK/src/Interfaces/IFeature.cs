@@ -22,19 +22,16 @@ namespace Interfaces
 
         public abstract bool CanEnable
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get;
         }
 
         public bool Pass
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return pass;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             protected set
             {
                 set(ref pass, value);
@@ -43,13 +40,11 @@ namespace Interfaces
 
         public bool Fail
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return fail;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             protected set
             {
                 set(ref fail, value);
@@ -58,13 +53,11 @@ namespace Interfaces
 
         public bool IsRunning
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return isRunning;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             protected set
             {
                 set(ref isRunning, value);
@@ -73,13 +66,11 @@ namespace Interfaces
 
         public bool IsComplete
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return isComplete;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             protected set
             {
                 set(ref isComplete, value);
@@ -88,13 +79,11 @@ namespace Interfaces
 
         public bool IsCanceled
         {
-            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             get
             {
                 return isCanceled;
             }
 
-            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
             protected set
             {
                 set(ref isCanceled, value);
