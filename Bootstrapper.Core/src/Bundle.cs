@@ -1183,7 +1183,7 @@ namespace Bootstrapper.Core
 			// no longer be rolled back cleanly.
 			if (lastPackage != null &&
 				lastPackage.Id == e.PackageId &&
-				(int)e.MessageType == (int)InstallMessage.ActionStart &&
+				e.MessageType == InstallMessage.ActionStart &&
 				e.Data.Count > 0 &&
 				e.Data[0] == "InstallFinalize")
 			{
@@ -1242,7 +1242,7 @@ namespace Bootstrapper.Core
 				{
 					if (this.Restart is Restart.Always or Restart.Automatic)
 					{
-						this.Status = 1641;
+						this.Status = Win32Error.RebootInitiated;
 					}
 					else
 					{
@@ -1420,7 +1420,7 @@ namespace Bootstrapper.Core
 			{
 				args.Result = Result.None;
 			}
-			else if (this.Status == 1641)
+			else if (this.Status == Win32Error.RebootInitiated)
 			{
 				args.Result = Result.Restart;
 			}
