@@ -180,8 +180,8 @@ namespace Intel.Deployment.Framework
 
 				// Now we need to query tracked installations for "Intel IIF v4.0" ... 
 
-				using (var hkcu = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView))
-				using (var intelIifProductsKey = hkcu.OpenSubKey(@"Software\Intel\IIF\Products"))
+				using (var hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView))
+				using (var intelIifProductsKey = hklm.OpenSubKey(@"Software\Intel\IIF\Products"))
 				{
 					if (intelIifProductsKey != null)
 					{
@@ -347,9 +347,9 @@ namespace Intel.Deployment.Framework
 
 				// Now we need to query tracked installations for "Intel SDF v1...." variants ... 
 
-				using (var hkcu = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView))
+				using (var hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView))
 				{
-					using (var intelSdfProductsKey = hkcu.OpenSubKey(@"Software\Intel\SDF\Products"))
+					using (var intelSdfProductsKey = hklm.OpenSubKey(@"Software\Intel\SDF\Products"))
 					{
 						if (intelSdfProductsKey != null)
 						{
@@ -417,7 +417,7 @@ namespace Intel.Deployment.Framework
 						}
 					}
 
-					using (var intelSdfDriversKey = hkcu.OpenSubKey(@"Software\Intel\SDF\Drivers"))
+					using (var intelSdfDriversKey = hklm.OpenSubKey(@"Software\Intel\SDF\Drivers"))
 					{
 						if (intelSdfDriversKey != null)
 						{
@@ -536,9 +536,9 @@ namespace Intel.Deployment.Framework
 
 				// Now we need to query tracked installations for "Intel SDF v1.#.." ... 
 
-				using (var hkcu = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView))
+				using (var hklm = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView))
 				{
-					using (var intelSdfProductsKey = hkcu.OpenSubKey(ProductsKeyPath))    // @"Software\Intel\SecureDeployment\Products"
+					using (var intelSdfProductsKey = hklm.OpenSubKey(ProductsKeyPath))    // @"Software\Intel\SecureDeployment\Products"
 					{
 						if (intelSdfProductsKey != null)
 						{
@@ -636,7 +636,7 @@ namespace Intel.Deployment.Framework
 						}
 					}
 
-					using (var intelSdfDriversKey = hkcu.OpenSubKey(DriversKeyPath))    // @"Software\Intel\SecureDeployment\Drivers"
+					using (var intelSdfDriversKey = hklm.OpenSubKey(DriversKeyPath))    // @"Software\Intel\SecureDeployment\Drivers"
 					{
 						if (intelSdfDriversKey != null)
 						{
