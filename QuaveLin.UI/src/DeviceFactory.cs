@@ -20,8 +20,7 @@ namespace QuaveLin.UI
         {
             // "legacyDevice" must match the Device constructor's parameter name, or the override
             // is not applied.
-            var dev = unityContainer.Resolve<IDevice>(new ParameterOverride("legacyDevice", legacyDevice));
-            return dev;
+            return unityContainer.Resolve<IDevice>(new ParameterOverride("legacyDevice", legacyDevice));
         }
     }
 }

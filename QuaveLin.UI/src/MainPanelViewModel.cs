@@ -81,7 +81,7 @@ namespace QuaveLin.UI
                     // Feature states are recomputed only after the scan has finished.
                     Categories.ToList().ForEach(c => c.Features.ToList().ForEach(f => f.UpdateFeatureState(devices)));
                 },
-                t => IsFeatureRunning
+                t => CanRefresh
             );
             SystemInfoCommand = new DelegateCommand(() =>
             {
@@ -99,7 +99,7 @@ namespace QuaveLin.UI
                     fmi.RunningFeatures.Add(featureEvent);
                 }
                 RefreshCommand.RaiseCanExecuteChanged();
-                RaisePropertyChanged(nameof(IsFeatureRunning));
+                RaisePropertyChanged(nameof(CanRefresh));
             }, ThreadOption.UIThread, false);
             eventAggregator.GetEvent<FeatureStopped>().Subscribe(featureEvent =>
             {
@@ -127,7 +127,7 @@ namespace QuaveLin.UI
                     }
                 }
                 RefreshCommand.RaiseCanExecuteChanged();
-                RaisePropertyChanged(nameof(IsFeatureRunning));
+                RaisePropertyChanged(nameof(CanRefresh));
 
             }, ThreadOption.UIThread, false);
             eventAggregator.GetEvent<WindowStateChanged>().Subscribe(s =>
@@ -173,7 +173,7 @@ namespace QuaveLin.UI
         /// True only when no notification is still live and no scan is running. Items already
         /// counting down do not count as live. RefreshCommand uses this as its can-execute test.
         /// </summary>
-        public bool IsFeatureRunning
+        public bool CanRefresh
         {
             get
             {

@@ -2,7 +2,6 @@ using QuaveLin.UI.Helpers;
 using System;
 using System.Windows;
 using System.Windows.Interop;
-using System.Windows.Media;
 
 namespace QuaveLin.UI
 {
@@ -36,7 +35,7 @@ namespace QuaveLin.UI
 
             // The handle exists only once the source is initialized, which is why the hook is
             // added here and not in the constructor.
-            HwndSource hwndSource = (HwndSource)PresentationSource.FromVisual((Visual)this);
+            HwndSource hwndSource = (HwndSource)PresentationSource.FromVisual(this);
             hwndSource.AddHook(WindowHelpers.HandleMaxWindow);
         }
 

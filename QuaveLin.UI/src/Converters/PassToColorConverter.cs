@@ -14,20 +14,20 @@ namespace QuaveLin.UI.Converters
                 return DependencyProperty.UnsetValue;
             if (values.Length != 2)
                 return DependencyProperty.UnsetValue;
-            bool passed, cancelled;
+            bool passed, failed;
             if (values[0] is bool p)
                 passed = p;
             else
                 return DependencyProperty.UnsetValue;
-            if (values[1] is bool c)
-                cancelled = c;
+            if (values[1] is bool f)
+                failed = f;
             else
                 return DependencyProperty.UnsetValue;
-            // Passed and not cancelled gives the pass color, and cancelled gives fail.
-            if (passed && !cancelled)
+            // Passed and not failed gives the pass color, and failed gives fail.
+            if (passed && !failed)
                 return Pass;
-            // Not passed and not cancelled maps to the Cancel brush.
-            if (!passed && !cancelled)
+            // Neither passed nor failed, as after a cancelled run, maps to the Cancel brush.
+            if (!passed && !failed)
                 return Cancel;
             return Fail; 
         }

@@ -95,8 +95,7 @@ namespace QuaveLin.UI.Summaries
                 }
             }
 
-            // Reached only for a null value's branch skip; an int value always returns inside the
-            // chain.
+            // Not reached: a null value and every int return above.
             return DependencyProperty.UnsetValue;
         }
 
