@@ -14,11 +14,11 @@ using Xunit;
 namespace QuaveLin.Tests.UI
 {
     /// <summary>
-    /// Rules and error paths the jobs rest on. (Converters and status texts derive from WPF types,
-    /// which Mono lacks, so they are not run here.)
+    /// Edge cases and error paths the features rest on. (Converters and status texts derive from
+    /// WPF types, which Mono lacks, so they are not run here.)
     /// </summary>
     [Collection(Harness.DrivesVariable)]
-    public class RuleTests
+    public class EdgeCaseTests
     {
         [Fact]
         public void FeaturePagesListIntelDrivesFirstSkipOthersWhereIntelOnlyAndFollowRescansWhileLoaded() => Harness.OnUIThread(async () =>

@@ -8,7 +8,7 @@ using Xunit;
 namespace QuaveLin.Tests.ManagedTDK
 {
     [Collection("Drives")]
-    public class RuleTests
+    public class EdgeCaseTests
     {
         static bool Same(IStatus a, IStatus b) => a.Category == b.Category && a.Code == b.Code;
 

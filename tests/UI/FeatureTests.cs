@@ -19,10 +19,10 @@ using Xunit;
 namespace QuaveLin.Tests.UI
 {
     /// <summary>
-    /// The program's jobs, through its own classes as its container joins them, over drive files.
+    /// The program's features, through its own classes as its container joins them, over drive files.
     /// </summary>
     [Collection(Harness.DrivesVariable)]
-    public class JobTests
+    public class FeatureTests
     {
         static readonly string[] Nvme =
         {
