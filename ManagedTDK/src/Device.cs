@@ -42,7 +42,7 @@ namespace ManagedTDK
         /// <summary>
         /// Releases the native reference at most once; later Dispose calls do nothing.
         /// </summary>
-        void DeviceSanitizeInterface()
+        void ReleaseResources()
         {
             if (!isDisposed)
             {
@@ -52,15 +52,15 @@ namespace ManagedTDK
         }
 
         /// <summary>
-        /// isDisposing is true from Dispose() and false from the finalizer, where other managed
+        /// disposing is true from Dispose() and false from the finalizer, where other managed
         /// objects may already have been finalized.
         /// </summary>
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
-        protected virtual void Dispose(bool isDisposing)
+        protected virtual void Dispose(bool disposing)
         {
-            if (isDisposing)
+            if (disposing)
             {
-                this.DeviceSanitizeInterface();
+                this.ReleaseResources();
             }
             else
             {

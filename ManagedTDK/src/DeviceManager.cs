@@ -18,7 +18,7 @@ namespace ManagedTDK
             Dispose(false);
         }
 
-        void DeviceManagerSanitizeInterface()
+        void ReleaseResources()
         {
             if (!isDisposed)
             {
@@ -32,7 +32,7 @@ namespace ManagedTDK
         {
             if (disposing)
             {
-                this.DeviceManagerSanitizeInterface();
+                this.ReleaseResources();
             }
             else
             {

@@ -17,7 +17,7 @@ namespace ManagedTDK
             Dispose(false);
         }
 
-        void DiagnosticSanitizeInterface()
+        void ReleaseResources()
         {
             if (!isDisposed)
             {
@@ -34,7 +34,7 @@ namespace ManagedTDK
         {
             if (disposing)
             {
-                this.DiagnosticSanitizeInterface();
+                this.ReleaseResources();
             }
             else
             {

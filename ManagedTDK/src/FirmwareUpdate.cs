@@ -21,7 +21,7 @@ namespace ManagedTDK
         /// Explicit disposal releases the worker, then the native reference, once; the finalizer
         /// releases only the native reference.
         /// </summary>
-        void FirmwareUpdateSanitizeInterface()
+        void ReleaseResources()
         {
             if (!isDisposed)
             {
@@ -38,7 +38,7 @@ namespace ManagedTDK
         {
             if (disposing)
             {
-                this.FirmwareUpdateSanitizeInterface();
+                this.ReleaseResources();
             }
             else
             {

@@ -21,7 +21,7 @@ namespace ManagedTDK
         /// The worker, when present, is disposed before the native reference is released, and only
         /// on the explicit Dispose path.
         /// </summary>
-        void HealthSanitizeInterface()
+        void ReleaseResources()
         {
             if (!isDisposed)
             {
@@ -38,7 +38,7 @@ namespace ManagedTDK
         {
             if (disposing)
             {
-                this.HealthSanitizeInterface();
+                this.ReleaseResources();
             }
             else
             {

@@ -19,7 +19,7 @@ namespace ManagedTDK
             Dispose(false);
         }
 
-        void IdentifySanitizeInterface()
+        void ReleaseResources()
         {
             if (!isDisposed)
             {
@@ -36,7 +36,7 @@ namespace ManagedTDK
         {
             if (disposing)
             {
-                this.IdentifySanitizeInterface();
+                this.ReleaseResources();
             }
             else
             {

@@ -16,7 +16,7 @@ namespace ManagedTDK
             Dispose(false);
         }
 
-        void LEDColorSanitizeInterface()
+        void ReleaseResources()
         {
             if (!isDisposed)
             {
@@ -30,7 +30,7 @@ namespace ManagedTDK
         {
             if (disposing)
             {
-                this.LEDColorSanitizeInterface();
+                this.ReleaseResources();
             }
             else
             {

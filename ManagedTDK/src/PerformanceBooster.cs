@@ -21,7 +21,7 @@ namespace ManagedTDK
         /// Explicit disposal releases the worker, then the native reference, at most once; the
         /// finalizer path releases only the native reference and ignores isDisposed.
         /// </summary>
-        void PerformanceBoosterSanitizeInterface()
+        void ReleaseResources()
         {
             if (!isDisposed)
             {
@@ -38,7 +38,7 @@ namespace ManagedTDK
         {
             if (disposing)
             {
-                this.PerformanceBoosterSanitizeInterface();
+                this.ReleaseResources();
             }
             else
             {

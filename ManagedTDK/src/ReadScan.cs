@@ -17,7 +17,7 @@ namespace ManagedTDK
             Dispose(false);
         }
 
-        void ReadSanitizeInterface()
+        void ReleaseResources()
         {
             if (!isDisposed)
             {
@@ -36,7 +36,7 @@ namespace ManagedTDK
         {
             if (disposing)
             {
-                this.ReadSanitizeInterface();
+                this.ReleaseResources();
             }
             else
             {

@@ -19,7 +19,7 @@ namespace ManagedTDK
         /// <summary>
         /// Releases the native reference at most once; there is no worker to dispose here.
         /// </summary>
-        void StandbyImmediateSanitizeInterface()
+        void ReleaseResources()
         {
             if (!isDisposed)
             {
@@ -33,7 +33,7 @@ namespace ManagedTDK
         {
             if (disposing)
             {
-                this.StandbyImmediateSanitizeInterface();
+                this.ReleaseResources();
             }
             else
             {

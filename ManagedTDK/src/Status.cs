@@ -19,7 +19,7 @@ namespace ManagedTDK
             Dispose(false);
         }
 
-        void StatusSanitizeInterface()
+        void ReleaseResources()
         {
             if (!isDisposed)
             {
@@ -33,7 +33,7 @@ namespace ManagedTDK
         {
             if (disposing)
             {
-                this.StatusSanitizeInterface();
+                this.ReleaseResources();
             }
             else
             {
